@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace DaltaFen.Controls
+{
+    /// <summary>
+    /// Plain Button subclass; it adds no behaviour of its own.
+    /// </summary>
+    public class CustomButton : Button
+    {
+        public CustomButton()
+        {
+        }
+    }
+}

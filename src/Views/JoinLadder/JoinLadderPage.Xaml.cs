@@ -1,0 +1,17 @@
+using Rg.Plugins.Popup.Extensions;
+using DaltaFen.Extensions;
+using DaltaFen.Views.ChooseRegion;
+using DaltaFen.Views.Logins.ForgotPassword;
+
+namespace DaltaFen.Views.JoinLadder
+{
+    /// <summary>
+    /// Abstract, so only derived pages are created, each bound to JoinLadderViewModel.
+    /// </summary>
+    public abstract class JoinLadderPageXaml : Base.ModelBoundContentPage<JoinLadderViewModel>
+    {
+        protected JoinLadderPageXaml()
+        {
+        }
+    }
+}
