@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DaltaFen.Code.Services;
@@ -8,13 +7,10 @@ using DaltaFen.Models;
 using DaltaFen.Models.ApiModels.AuthModels;
 using DaltaFen.RestApi;
 using DaltaFen.RestApi.RestService;
-using DaltaFen.ViewModels1;
-using DaltaFen.Views;
 using DaltaFen.Views.Navigation;
 
 namespace DaltaFen
 {
-	[XamlFilePath("App.xaml")]
 	public partial class App : Application
 	{
 		public static App CurrentApp { get; private set; }

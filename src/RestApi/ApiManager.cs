@@ -8,7 +8,6 @@ using DaltaFen.Models.ApiModels.MyCurrentLadderModels;
 using DaltaFen.Models.ApiModels.MyRecentMatchesModels;
 using System.Collections.Generic;
 using DaltaFen.Views.AllMatches.ViewModels;
-using DaltaFen.Models.ApiModels.PublicMemberModels;
 using DaltaFen.Views.JoinLadder.ViewModels;
 using DaltaFen.Views.MyCurrentLadder.ViewModels;
 using DaltaFen.Views.MyChallenges.ReportScore.ViewModels;

@@ -6,7 +6,7 @@ namespace DaltaFen.RestApi
     public static class RestServiceConstants
     {
         public static string Domain = "https://app.courtladder.example/";
-        public static string BaseUrl = Domain + "/api/v1/";
+        public static string BaseUrl = Domain + "api/v1/";
 
         #region Services
         /// <summary>

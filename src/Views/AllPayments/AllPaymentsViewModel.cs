@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DaltaFen.Code;
 using DaltaFen.Code.Exceptions;
-using DaltaFen.Code.Extentions;
 using DaltaFen.Code.Services;
 using DaltaFen.ViewModels;
 using DaltaFen.Views.AllPayments.ViewModels;

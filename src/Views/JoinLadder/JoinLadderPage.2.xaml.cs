@@ -7,7 +7,6 @@ using DaltaFen.Views.JoinLadder.LadderJoinPayment;
 using DaltaFen.Views.JoinLadder.ViewModels;
 using DaltaFen.Views.JoinLadder.ViewRules;
 using DaltaFen.Views.MyCurrentLadder.LadderDetails;
-using UXDivers.Artina.Shared;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

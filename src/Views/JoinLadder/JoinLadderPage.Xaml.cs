@@ -1,6 +1,4 @@
 using Rg.Plugins.Popup.Extensions;
-using DaltaFen.Extensions;
-using DaltaFen.Views.ChooseRegion;
 using DaltaFen.Views.Logins.ForgotPassword;
 
 namespace DaltaFen.Views.JoinLadder

@@ -105,7 +105,7 @@ namespace DaltaFen.Views.JoinLadder
         /// </summary>
         public async Task<GenericApiModelV2<JoinLadderResponse>> JoinLadder(int ladderId)
         {
-            return await App.ApiManager.JoinLadder(ladderId);
+            return await App.ApiManager.JoinLadder(ladderId, null);
         }
 
 	}

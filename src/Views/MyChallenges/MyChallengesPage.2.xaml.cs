@@ -4,14 +4,12 @@ namespace DaltaFen.Views.MyChallenges
 
     using DaltaFen.Models.ApiModels.Base;
     using DaltaFen.Models.ApiModels.MyChallenges;
-    using DaltaFen.Services;
     using DaltaFen.ViewModels;
     using DaltaFen.Views.Common;
     using DaltaFen.Views.Common.PopUps;
     using DaltaFen.Views.MyChallenges.ReportScore;
     using Xamarin.Forms;
 
-    using DialogService = DaltaFen.Services.DialogService;
 
     public partial class MyChallengesPage : MyChallengesPageXaml
     {

@@ -3,23 +3,14 @@ using Xamarin.Forms.Xaml;
 using DaltaFen.Code.Extensions;
 using Rg.Plugins.Popup.Services;
 using DaltaFen.Models;
-using DaltaFen.Models.ApiModels.MatchScheule;
 using DaltaFen.Models.ApiModels.MyChallenges;
-using DaltaFen.Services.Database.OfflineAccount;
 using DaltaFen.ViewModels;
-using DaltaFen.Views.Common.Login;
 using DaltaFen.Views.Common.PopUps;
-using DaltaFen.Views.Common.Profile;
-using DaltaFen.Views.MyChallenges.ChallengeProposal;
 using DaltaFen.Views.MyChallenges.ChallengePlayersInformation;
 using Xamarin.Forms;
 using NodaTime;
 using NodaTime.Text;
-using DaltaFen.CustomControls;
 using DaltaFen.Models.ApiModels.Base;
-using UXDivers.Artina.Shared;
-using ActionMenu = UXDivers.Artina.Shared.ActionMenu;
-using ActionMenuItem = UXDivers.Artina.Shared.ActionMenuItem;
 
 namespace DaltaFen.Views.MyChallenges
 {

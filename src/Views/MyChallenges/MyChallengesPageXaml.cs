@@ -1,6 +1,4 @@
-using DaltaFen.Library.Network;
 using DaltaFen.Views.Base;
-using DaltaFen.Models.GenericResult;
 using Xamarin.Forms;
 using System.Net.Http;
 using DaltaFen.Models.ApiModels.Base;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using Rg.Plugins.Popup.Extensions;
 using DaltaFen.Code.Constants;
 using DaltaFen.Code.Exceptions;
-using DaltaFen.Code.Helpers;
 using DaltaFen.Code.Services;
 using DaltaFen.Models.ApiModels.MyCurrentLadderModels;
 using DaltaFen.Resx;

@@ -1,16 +1,10 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using DaltaFen.Code.Common;
-using DaltaFen.Code.Config.SettingsConfig;
 using DaltaFen.Code.Constants;
-using DaltaFen.Code.Dictionaries;
-using DaltaFen.Code.Services.UpdateProfileService;
 using DaltaFen.Models.ApiModels.Base;
 using DaltaFen.Models.ApiModels.MyProfileModels;
-using DaltaFen.Views.Common.PageViews.ViewModels;
 using DaltaFen.Views.Common.PopUps;
-using DaltaFen.Views.Core.ViewModels;
 using DaltaFen.Views.Logins;
 using DaltaFen.Views.MyProfile.PartialViews;
 using DaltaFen.Views.MyProfile.PartialViews.ViewModels;

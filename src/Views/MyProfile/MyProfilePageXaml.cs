@@ -1,4 +1,3 @@
-using UXDivers.Artina.Shared;
 using DaltaFen.Views.Base;
 using DaltaFen.ViewModels;
 using Xamarin.Forms;

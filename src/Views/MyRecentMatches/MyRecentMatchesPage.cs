@@ -1,6 +1,5 @@
 using DaltaFen.Code.Converters;
 using DaltaFen.Controls;
-using UXDivers.Artina.Shared;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

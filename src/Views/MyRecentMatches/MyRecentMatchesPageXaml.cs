@@ -1,14 +1,8 @@
 using Rg.Plugins.Popup.Extensions;
 using DaltaFen.Code.Constants;
-using DaltaFen.Code.Controllers;
-using DaltaFen.Code.Enums;
 using DaltaFen.Code.Exceptions;
-using DaltaFen.Code.Helpers;
 using DaltaFen.Views.Base;
 using DaltaFen.Views.MyCurrentLadder;
-using DaltaFen.Views.NotificationsViewer;
-using DaltaFen.Views.PublicControls;
-using DaltaFen.Views.StatsViewer;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using DaltaFen.Views.AllMatches;
 using DaltaFen.Views.AllPayments;
 using DaltaFen.Views.JoinLadder;
-using DaltaFen.Views.LoggingOut;
 using DaltaFen.Views.MyChallenges;
 using DaltaFen.Views.MyChallenges.ReportScore;
 using DaltaFen.Views.MyCurrentLadder;

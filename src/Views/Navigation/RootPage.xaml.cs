@@ -1,20 +1,13 @@
 using System;
 using System.Threading.Tasks;
-using FFImageLoading.Forms;
-using Rg.Plugins.Popup.Services;
 using DaltaFen.Code.Services;
 using DaltaFen.Helpers;
 using DaltaFen.Models;
 using DaltaFen.Views.Base;
-using DaltaFen.Views.Events.ViewModels;
 using DaltaFen.Views.Logins;
 using DaltaFen.Views.Navigation.ViewModels;
-using DaltaFen.Views.Notifications.NavItems;
-using DaltaFen.Views.Settings;
-using DaltaFen.Views.Summary;
 using Xamarin.Forms;
 
-using DaltaFen.ViewModels1;
 
 using System.Collections.Generic;
 
@@ -40,11 +33,6 @@ namespace DaltaFen.Views.Navigation
             Master = new ContentPage() { Title = "DaltaFen", Icon = "logo.png" };
 
             Detail = NavigationPageHelper.Create(new ContentPage());
-        }
-
-        public async void OnSettingsTapped(object sender, EventArgs e)
-        {
-            await Navigation.PushAsync(new SettingsPage());
         }
 
 

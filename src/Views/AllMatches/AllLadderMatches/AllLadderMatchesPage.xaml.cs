@@ -1,9 +1,7 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace DaltaFen.Views.AllMatches.AllLadderMatches
 {
-	[XamlFilePath("Views\\AllMatches\\AllLadderMatches\\AllLadderMatchesPage.xaml")]
 	public partial class AllLadderMatchesPage : AllLadderMatchesPageXaml
 	{
 		public AllLadderMatchesPage ()

@@ -1,7 +1,5 @@
 using Xamarin.Forms;
-using DaltaFen.Data.Api;
 using DaltaFen.ViewModels;
-using DaltaFen.Code.Models.DTOs;
 using Xamarin.Forms.Xaml;
 
 namespace DaltaFen.Views.AllMatches.AllLadderMatches

@@ -3,20 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using DaltaFen.Code.Extensions;
 using DaltaFen.Controls;
-using DaltaFen.Models.ApiModels.Arguments;
 using DaltaFen.Models.ApiModels.Base;
-using DaltaFen.Models.ApiModels.Dtos.Response;
-using DaltaFen.Resources;
-using DaltaFen.Services;
-using DaltaFen.Views.Common.Interfaces;
 using DaltaFen.Views.Common.PopUps;
 using DaltaFen.Views.JoinLadder.LadderJoinPayment;
 using DaltaFen.Views.JoinLadder.ViewModels;
 using DaltaFen.Views.MyChallenges.ReportScore;
-using DaltaFen.Views.MyCurrentLadder.AddChallengeAndProposeMatch.ViewModels;
 using DaltaFen.Views.MyCurrentLadder.LadderDetails;
 using DaltaFen.Views.MyCurrentLadder.ProposeMatch;
-using DaltaFen.Views.PlayerProfile;
 using Xamarin.Forms;
 
 namespace DaltaFen.Views.Base.CustomSelectListItem

@@ -1,4 +1,3 @@
-using DaltaFen.ViewModels.Common;
 
 
 namespace DaltaFen.Views.Base.CustomSelectListItem

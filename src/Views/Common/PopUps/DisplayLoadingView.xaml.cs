@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using UXDivers.Artina.Shared;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

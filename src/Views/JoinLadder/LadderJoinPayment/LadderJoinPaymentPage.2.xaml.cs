@@ -125,7 +125,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 EmailEntry = emailEntry;
                 SaveForFutureSwitch = saveSwitch;
                 innerVerticalStackLayout.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
-                innerVerticalStackLayout.SetValue(Layout.PaddingProperty, new Thickness(0));
+                innerVerticalStackLayout.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 innerVerticalStackLayout.SetValue(StackLayout.SpacingProperty, 10d);
                 vstack.SetValue(View.MarginProperty, new Thickness(0, 5, 0, 5));
                 vstack.SetValue(StackLayout.SpacingProperty, 0d);
@@ -139,7 +139,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 feeGrid.RowDefinitions.Add(feeRow1);
                 fHStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 fHStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                fHStack.SetValue(Layout.PaddingProperty, new Thickness(0));
+                fHStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 fHStack.SetValue(Grid.RowProperty, 0);
                 fLabel.SetValue(View.MarginProperty, new Thickness(15, 18, 0, 0));
                 fLabel.SetValue(Label.TextProperty, "Fee");
@@ -173,7 +173,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 partnerGrid.GestureRecognizers.Add(partnerTap);
                 partnerHStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 partnerHStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                partnerHStack.SetValue(Layout.PaddingProperty, new Thickness(0));
+                partnerHStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 partnerHStack.SetValue(Grid.RowProperty, 0);
                 parterLabelCaption.SetValue(View.MarginProperty, new Thickness(15, 18, 0, 0));
                 parterLabelCaption.SetValue(Label.TextProperty, "Partner");
@@ -220,7 +220,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 profileGrid.GestureRecognizers.Add(profileTap);
                 profileHStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 profileHStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                profileHStack.SetValue(Layout.PaddingProperty, new Thickness(0));
+                profileHStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 profileHStack.SetValue(Grid.RowProperty, 0);
                 profileCaption.SetValue(View.MarginProperty, new Thickness(15, 18, 0, 0));
                 profileCaption.SetValue(Label.TextProperty, "Choose Credit Card");
@@ -262,7 +262,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 cardGrid.GestureRecognizers.Add(cardTap);
                 cardHStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 cardHStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                cardHStack.SetValue(Layout.PaddingProperty, new Thickness(0));
+                cardHStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 cardHStack.SetValue(Grid.RowProperty, 0);
                 cardCaption.SetValue(View.MarginProperty, new Thickness(15, 18, 0, 0));
                 cardCaption.SetValue(Label.TextProperty, "Card Number");
@@ -303,7 +303,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 expiryGrid.GestureRecognizers.Add(expiryTap);
                 expiryHStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 expiryHStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                expiryHStack.SetValue(Layout.PaddingProperty, new Thickness(0));
+                expiryHStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 expiryHStack.SetValue(Grid.RowProperty, 0);
                 expiryCaption.SetValue(View.MarginProperty, new Thickness(15, 18, 0, 0));
                 expiryCaption.SetValue(Label.TextProperty, "Expiry Date (MM/YY)");
@@ -344,7 +344,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 cvvGrid.GestureRecognizers.Add(cvvTap);
                 cvvHStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 cvvHStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                cvvHStack.SetValue(Layout.PaddingProperty, new Thickness(0));
+                cvvHStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 cvvHStack.SetValue(Grid.RowProperty, 0);
                 cvvCaption.SetValue(View.MarginProperty, new Thickness(15, 18, 0, 0));
                 cvvCaption.SetValue(Label.TextProperty, "CVV");
@@ -385,7 +385,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 firstNameGrid.GestureRecognizers.Add(firstNameTap);
                 firstNameHStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 firstNameHStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                firstNameHStack.SetValue(Layout.PaddingProperty, new Thickness(0));
+                firstNameHStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 firstNameHStack.SetValue(Grid.RowProperty, 0);
                 firstNameCaption.SetValue(View.MarginProperty, new Thickness(15, 18, 0, 0));
                 firstNameCaption.SetValue(Label.TextProperty, "First Name");
@@ -423,7 +423,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 lastNameGrid.GestureRecognizers.Add(lastNameTap);
                 lastNameHStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 lastNameHStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                lastNameHStack.SetValue(Layout.PaddingProperty, new Thickness(0));
+                lastNameHStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 lastNameHStack.SetValue(Grid.RowProperty, 0);
                 lastNameCaption.SetValue(View.MarginProperty, new Thickness(15, 18, 0, 0));
                 lastNameCaption.SetValue(Label.TextProperty, "Last Name");
@@ -461,7 +461,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 emailGrid.GestureRecognizers.Add(emailTap);
                 emailHStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 emailHStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                emailHStack.SetValue(Layout.PaddingProperty, new Thickness(0));
+                emailHStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 emailHStack.SetValue(Grid.RowProperty, 0);
                 emailCaption.SetValue(View.MarginProperty, new Thickness(15, 18, 0, 0));
                 emailCaption.SetValue(Label.TextProperty, "Email");
@@ -497,7 +497,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 saveGrid.GestureRecognizers.Add(saveTap);
                 saveHStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 saveHStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-                saveHStack.SetValue(Layout.PaddingProperty, new Thickness(0));
+                saveHStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
                 saveHStack.SetValue(Grid.RowProperty, 0);
                 saveLabel.SetValue(View.MarginProperty, new Thickness(15, 20, 0, 20));
                 saveLabel.SetValue(Label.TextProperty, "Save Billing Profile?");
@@ -524,7 +524,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 joinGrid.SetValue(Grid.ColumnSpacingProperty, 1d);
                 joinGrid.SetDynamicResource(VisualElement.BackgroundColorProperty, "BasePageColor");
                 joinGrid.SetValue(View.VerticalOptionsProperty, LayoutOptions.StartAndExpand);
-                joinGrid.SetValue(Layout.PaddingProperty, new Thickness(0, 15, 0, 0));
+                joinGrid.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 15, 0, 0));
                 col0.SetValue(ColumnDefinition.WidthProperty, new GridLengthTypeConverter().ConvertFromInvariantString("*"));
                 joinGrid.ColumnDefinitions.Add(col0);
                 col1.SetValue(ColumnDefinition.WidthProperty, new GridLengthTypeConverter().ConvertFromInvariantString("*"));
@@ -533,14 +533,14 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 joinGrid.ColumnDefinitions.Add(col2);
                 joinStack.SetValue(Grid.RowProperty, 0);
                 joinStack.SetValue(Grid.ColumnProperty, 0);
-                joinStack.SetValue(Layout.PaddingProperty, new Thickness(5, 0, 5, 0));
+                joinStack.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(5, 0, 5, 0));
                 joinStack.SetValue(Grid.ColumnSpanProperty, 3);
                 joinStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
                 joinStack.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
                 joinStack.SetValue(StackLayout.SpacingProperty, 3d);
                 joinStack.SetValue(View.MarginProperty, new Thickness(5, 2, 5, 2));
                 joinButton.SetValue(Button.TextProperty, "JOIN");
-                joinButton.Clicked += JoinBtn_OnClicked;
+                joinButton.Clicked += Handle_ClickedAsync;
                 joinButton.SetValue(View.HorizontalOptionsProperty, LayoutOptions.CenterAndExpand);
                 joinButton.SetValue(StyleProperty, resources["GreenButtonStyle"]);
                 joinButton.SetValue(VisualElement.WidthRequestProperty, 130d);
@@ -552,6 +552,11 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 pageScrollView.Content = innerVerticalStackLayout;
                 SetValue(ContentProperty, pageScrollView);
             }
+        }
+
+        private void __InitComponentRuntime()
+        {
+            this.LoadFromXaml(typeof(LadderJoinPaymentPage));
         }
     }
 }

@@ -5,19 +5,6 @@ using Xamarin.Forms;
 
 namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
 {
-    // this class partial is here due to a compiler bug that has not been fixed yet.
-    // this Page was giving this error:
-    //"error MSB3086: Task could not find "XamlGTask" using the ToolPath ""
-    //and AssemblyFile "" parameters."
-
-    /// <summary>
-    /// https://social.msdn.microsoft.com/Forums/vstudio/en-US/4509c0df-e742-48b3-a037-ae99aa498d8d/xamlgtask-not-found?forum=xamarinforms
-    /// Do this - Simply remove the default Xaml code generator tool. Clean, rebuild, and then add the default Xaml code generator tool back.
-    /// </summary>
-    public class LadderJoinPaymentPageXaml : ContentPage
-    {
-    }
-
     public partial class LadderJoinPaymentPage : LadderJoinPaymentPageXaml
     {
         protected override async void OnAppearing()

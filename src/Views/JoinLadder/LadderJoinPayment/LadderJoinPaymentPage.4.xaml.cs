@@ -2,17 +2,12 @@ using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DaltaFen.Views.Home.Navigation;
 using DaltaFen.Code.Services;
 using DaltaFen.Models.ApiModels;
 using DaltaFen.Models.ApiModels.Base;
 
-using UXDivers.Artina.Shared;
-using UXDivers.Artina.Shared.Effects;
-using UXDivers.Artina.Shared.Services;
 
 
-using DaltaFen.Views.Common.ErrorDisplay;
 using DaltaFen.Code.Constants;
 using DaltaFen.Views.MyCurrentLadder.LadderDetails;
 using DaltaFen.Views.Common.PopUps;

@@ -1,43 +1,118 @@
 using System.Collections.Generic;
-using Newtonsoft.Json;
 using DaltaFen.Code.Constants;
+using DaltaFen.ViewModels;
+using DaltaFen.Code.Extensions;
 
 namespace DaltaFen.Views.JoinLadder.ViewModels
 {
-    public class VmLadderInfo
+    public class VmLadderInfo : BaseViewModel
     {
-        [JsonProperty("id")]
         public int Id { get; set; }
-
-        [JsonProperty("name")]
         public string Name { get; set; }
-
-        [JsonProperty("isJoined")]
         public bool IsJoined { get; set; }
-
-        [JsonProperty("joiningFeeAmount")]
-        public decimal? JoiningFeeAmount { get; set; }
-
-        /// <summary>
-        /// Getter-only, so an incoming value is ignored. It is empty for a null, zero or negative
-        /// fee; otherwise it gives the fee in AUD after "Joining Fee: ".
-        /// </summary>
-        [JsonProperty("joiningFeeAmountWithLabelDisplay")]
-        public string JoiningFeeAmountWithLabelDisplay => this.JoiningFeeAmount == null || this.JoiningFeeAmount <= 0
-            ? ""
-            : $"Joining Fee: {SharedMethods.GetFormattedCurrency("AUD", (decimal) this.JoiningFeeAmount)}";
-
-        /// <summary>
-        /// Set independently of the fee amount, and it alone decides the payment route and the fee
-        /// label's visibility.
-        /// </summary>
-        [JsonProperty("isPaymentRequired")]
-        public bool IsPaymentRequired { get; set; }
-
-        [JsonProperty("ladderTypeId")]
+        public string LadderStyle { get; set; }
         public int LadderTypeId { get; set; }
+        public int? PaymentProfileId { get; set; }
+        public double JoiningFeeAmount { get; set; }
+        public string JoiningFeeAmountWithLabelDisplay
+        {
+            get
+            {
+                // A null cost from DisplayCost leaves the label as just "Fee: ".
+                return "Fee: " + MobileExtensions.DisplayCost(JoiningFeeAmount);
+            }
+        }
 
-        [JsonProperty("players")]
-        public List<SelectListItem> Players { get; set; }
+        public string JoiningFeeAmountDisplay
+        {
+            get
+            {
+                // Turns a null cost into an empty string so bound text never receives null.
+                return MobileExtensions.DisplayCost(JoiningFeeAmount) ?? "";
+            }
+        }
+
+        /// <summary>
+        /// Properties with backing fields raise change notifications. Plain auto-properties such as
+        /// IsPaymentRequired do not, so changing them after binding does not update the view.
+        /// </summary>
+        private bool _isPlayerHasAnyPaymentProfiles;
+        public bool IsPlayerHasAnyPaymentProfiles
+        {
+            get { return _isPlayerHasAnyPaymentProfiles; }
+            set
+            {
+                _isPlayerHasAnyPaymentProfiles = value;
+                OnPropertyChanged(nameof(IsPlayerHasAnyPaymentProfiles));
+            }
+        }
+        public bool IsPaymentRequired { get; set; }
+        public IList<SelectListItem> Players { get; set; }
+        public VmPlayerPaymentProfile PlayerPaymentProfile { get; set; }
+        public IList<SelectListItem> PlayerPaymentProfileSelectListItems { get; set; }
+
+        public int? PartnerId { get; set; }
+
+        private string _paymentProfileDisplay;
+        public string PaymentProfileDisplay
+        {
+            get { return _paymentProfileDisplay; }
+            set
+            {
+                _paymentProfileDisplay = value;
+                OnPropertyChanged(nameof(PaymentProfileDisplay));
+            }
+        }
+
+        private bool _isCardContentVisible;
+        public bool IsCardContentVisible
+        {
+            get { return _isCardContentVisible; }
+            set
+            {
+                _isCardContentVisible = value;
+                OnPropertyChanged(nameof(IsCardContentVisible));
+            }
+        }
+
+        public bool SaveForFuture { get; set; }
+
+        private bool _isMultiTeamLeague;
+        public bool IsMultiTeamLeague
+        {
+            get { return _isMultiTeamLeague; }
+            set
+            {
+                _isMultiTeamLeague = value;
+                OnPropertyChanged(nameof(IsMultiTeamLeague));
+            }
+        }
+
+        private string _partnerDisplay;
+        public string PartnerDisplay
+        {
+            get { return _partnerDisplay; }
+            set
+            {
+                _partnerDisplay = value;
+                OnPropertyChanged(nameof(PartnerDisplay));
+            }
+        }
+
+        /// <summary>
+        /// Passed through as given. It is never read or changed here.
+        /// </summary>
+        public string ClubPublishableKey { get; set; }
+
+        /// <summary>
+        /// Both lists start empty rather than null. Their setters are public, so callers can still
+        /// replace them.
+        /// </summary>
+        public VmLadderInfo()
+        {
+            this.Players = new List<SelectListItem>();
+            this.PlayerPaymentProfileSelectListItems = new List<SelectListItem>();
+        }
+
     }
 }

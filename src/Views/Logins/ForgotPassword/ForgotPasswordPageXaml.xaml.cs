@@ -1,4 +1,3 @@
-using DaltaFen.ViewModels.Base;
 using DaltaFen.Views.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

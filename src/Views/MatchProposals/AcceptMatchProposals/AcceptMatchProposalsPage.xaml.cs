@@ -1,5 +1,4 @@
 using System;
-using DaltaFen.Views.BasePage;
 using DaltaFen.Views.Common.PopUps;
 using Xamarin.Forms;
 

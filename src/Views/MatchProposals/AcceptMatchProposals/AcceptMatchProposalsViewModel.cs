@@ -4,10 +4,7 @@ using DaltaFen.Code.Exceptions;
 using DaltaFen.Code.Services;
 using DaltaFen.Models.ApiModels.Base;
 using DaltaFen.Views.Logins;
-using DaltaFen.Views.MatchProposals.EditCaptains;
 using DaltaFen.Views.MatchProposals.ViewModels;
-using DaltaFen.Views.Members.MemberProfiles;
-using DaltaFen.Views.Utility;
 using DaltaFen.ViewModels;
 using Xamarin.Forms;
 

@@ -1,14 +1,30 @@
 using System;
-using DaltaFen.Model;
+using DaltaFen.Models.ApiModels.MyChallenges;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace DaltaFen.Views.MyChallenges.ChallengePlayersInformation
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChallengePlayersInformationPage : ChallengePlayersInformationPageXaml
     {
+        /// <summary>
+        /// Passes an empty challenge, so SelectedChallenge is never null when this constructor is
+        /// used.
+        /// </summary>
         public ChallengePlayersInformationPage()
+            :this(new MyChallengesDto())
+        {
+            
+        }
+
+        public ChallengePlayersInformationPage(MyChallengesDto challenge)
         {
             InitializeComponent();
+
+            // Assigned after InitializeComponent, so the elements it creates inherit this binding
+            // context.
+            BindingContext = new ChallengePlayersInformationViewModel {SelectedChallenge = challenge};
         }
 
         private void PartnerEmail_OnClick(object sender, EventArgs e)

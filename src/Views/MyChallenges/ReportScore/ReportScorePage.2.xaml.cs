@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Rg.Plugins.Popup.Extensions;
-using DaltaFen.Styles.Pages.ReportScore;
-using DaltaFen.Utils;
-using DaltaFen.Utils.Enum;
 using DaltaFen.Views.MyChallenges.ReportScore.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -250,7 +247,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                               {
                                   // rowFunction, not i, selects the set, so the tap updates this
                                   // row.
-                                  _page.WinnerScoreTapped(rowFunction);
+                                  _page.ShowWinnerSelector(rowFunction);
                               };
                              
                         sl.GestureRecognizers.Add(stackLayoutWinner);
@@ -299,7 +296,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                        
                         stackLayoutLoser.Tapped += (s, e) =>
                         {
-                            _page.LoserScoreTapped(rowFunction);
+                            _page.LoserScoreClicked(rowFunction);
                         };
                         sl2.GestureRecognizers.Add(stackLayoutLoser);
                         grid.Children.Add(sl2, 4, i + 1);
@@ -351,7 +348,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                         var stackLayoutWinner = new TapGestureRecognizer();
                         stackLayoutWinner.Tapped += (s, e) =>
                         {
-                            _page.WinnerTieBreakScoreTapped(rowFunction);
+                            _page.WinnerTieBreakerClicked(rowFunction);
                         };
                         sl3.GestureRecognizers.Add(stackLayoutWinner);
 
@@ -399,7 +396,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                         var stackLayoutLoser = new TapGestureRecognizer();
                         stackLayoutLoser.Tapped += (s, e) =>
                         {
-                            _page.LoserTieBreakScoreTapped(rowFunction);
+                            _page.LoserTieBreakerClicked(rowFunction);
                         };
                         sl4.GestureRecognizers.Add(stackLayoutLoser);
 
@@ -437,82 +434,15 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
             }
         }
 
-        /// <summary>
-        /// The new score is assigned only after IncrementScore completes, then the grid is redrawn
-        /// so the label and the tie-break check use it. The same pattern applies to the three
-        /// handlers below.
-        /// </summary>
-        private async void WinnerScoreTapped(int i)
+        private void WinnerTapped(object sender, EventArgs e)
         {
-            vm.Sets[i].WinnerScore = await ScoreSetsUtils.IncrementScore(vm.Sets[i].WinnerScore);
-            DisplaySets();
+            RedirectToWinnerPage(false);
         }
 
-        private async void LoserScoreTapped(int i)
+        private void MatchStatusTapped(object sender, EventArgs e)
         {
-            vm.Sets[i].LoserScore = await ScoreSetsUtils.IncrementScore(vm.Sets[i].LoserScore);
-            DisplaySets();
+            ShowMatchStatusSelector();
         }
-
-        private async void WinnerTieBreakScoreTapped(int i)
-        {
-            // Tie-break scores step through IncrementTieBreakScore, kept apart from the game-score
-            // increment.
-            vm.Sets[i].WinnerTieBreaker = await ScoreSetsUtils.IncrementTieBreakScore(vm.Sets[i].WinnerTieBreaker);
-
-            DisplaySets();
-        }
-
-        private async void LoserTieBreakScoreTapped(int i)
-        {
-            vm.Sets[i].LoserTieBreaker = await ScoreSetsUtils.IncrementTieBreakScore(vm.Sets[i].LoserTieBreaker);
-            DisplaySets();
-        }
-
-        private async void WinnerTapped(object sender, EventArgs e)
-        {
-            // The result replaces WinnerUserId whatever is picked, with the current id passed in
-            // as the starting choice. No redraw follows because the set grid does not show the
-            // winner.
-            vm.WinnerUserId = await ScoreSetsUtils.SelectWinningUser(vm.WinnerUserId, vm.WinningUser, vm.LosingUser);
-        }
-
-        private async void MatchStatusTapped(object sender, EventArgs e)
-        {
-            vm.SelectedMatchStatusId = await ScoreSetsUtils.SelectMatchStatus(vm.MatchStatusList, vm.SelectedMatchStatusId);
-        }
-
-
-        private async void SubmitScorecardBtn_OnClicked(object sender, EventArgs e)
-        {
-            // Submission is refused until RiverscorerRating is true. The alert returns before
-            // anything is sent.
-            if (!vm.Data.RiverscorerRating)
-            {
-                await this.DisplayAlert("Error", "You cannot report a score until you Rate Opponent after your Match", "OK");
-                return;
-            }
-            try
-            {               
-                
-                // Nothing here handles a successful submit. Only a failed one reloads the page.
-                bool success = await vm.SubmitScore();
-                if (!success)
-                {
-                    // On failure the setup is loaded again for the same TheirScoreCardResponseId,
-                    // and this page is replaced by a new instance without animation, so the player
-                    // sees freshly loaded data.
-                    VmPageStatus vmPageStatus = await vm.LoadPageSetup(vm.TheirScoreCardResponseId);
-                    
-                    App.Navigation.Navigation.ReplacePage(new ReportScorePage(vmPageStatus, vm.TheirScoreCardResponseId), false);
-                }
-            }
-            catch (Exception)
-            {
-              //  ignored
-            }
-        }
-
 
         /// <summary>
         /// The set count is chosen on a separate page. When it changes, the next DisplaySets call
@@ -520,7 +450,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
         /// </summary>
         void NumberOfSetsTapped(object sender, EventArgs e)
         {
-            RedirectToNumberOfSetsPage();
+            ShowSetsToAddSelector();
         }
     }
 }

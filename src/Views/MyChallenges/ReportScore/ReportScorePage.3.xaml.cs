@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DaltaFen.Views.MyChallenges.ReportScore.ViewModels;
-using DaltaFen.Base;
-using DaltaFen.Views.DrawerMenu;
 using DaltaFen.Code;
 using Xamarin.Forms;
-using static DaltaFen.Code.Constants.Enums;
+using Xamarin.Forms.Xaml;
 using static DaltaFen.Views.Base.CustomSelectListItem.CustomSelectListItemViewModel;
 using DaltaFen.Code.Extensions;
-using DaltaFen.Code.Constants.API.Responses;
 using DaltaFen.Views.Base.CustomSelectListItem;
 
 namespace DaltaFen.Views.MyChallenges.ReportScore

@@ -1,16 +1,13 @@
 using System;
 using System.Linq;
 
-using DaltaFen.Constants;
 using DaltaFen.Models.ApiModels;
-using DaltaFen.Services;
 using DaltaFen.Views.Base.CustomSelectListItem;
 using DaltaFen.Views.Common.PopUps;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using static DaltaFen.Utility.ExtensionMethods;
 
 namespace DaltaFen.Views.MyChallenges.ReportScore
 {

@@ -13,7 +13,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DaltaFen.Views.MyChallenges.ReportScore
 {
-    [XamlFilePath("Views\\MyChallenges\\ReportScore\\ReportScorePage.xaml")]
     public partial class ReportScorePage : ReportScorePageXaml
     {
         private async void BtnSubmit_OnClicked(object sender, EventArgs e)

@@ -7,6 +7,13 @@ using Xamarin.Forms.Xaml;
 namespace DaltaFen.Views.MyChallenges.ReportScore {
 	[global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\MyChallenges\\ReportScore\\ReportScorePage.xaml")]
 	public partial class ReportScorePage : global::DaltaFen.Views.MyChallenges.ReportScore.ReportScorePageXaml {
+		private global::Xamarin.Forms.ActivityIndicator MainActivityIndicator;
+		private global::Xamarin.Forms.StackLayout SetsContainer;
+
+		private void __InitComponentRuntime() {
+			this.LoadFromXaml(typeof(global::DaltaFen.Views.MyChallenges.ReportScore.ReportScorePage));
+		}
+
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
 		private void InitializeComponent() {
 			if (global::Xamarin.Forms.Internals.ResourceLoader.CanProvideContentFor(new global::Xamarin.Forms.Internals.ResourceLoader.ResourceLoadingQuery {AssemblyName = typeof(global::DaltaFen.Views.MyChallenges.ReportScore.ReportScorePage).GetTypeInfo().Assembly.GetName(), ResourcePath = "Views/MyChallenges/ReportScore/ReportScorePage.xaml", Instance = this})) {
@@ -774,7 +781,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore {
 			buttonStackLayout.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, 3d);
 			buttonStackLayout.SetValue(global::Xamarin.Forms.View.MarginProperty, new global::Xamarin.Forms.Thickness (5, 2, 5, 2));
 			submitScorecardBtn.SetValue(global::Xamarin.Forms.Button.TextProperty, "SAVE");
-			submitScorecardBtn.Clicked += new global::System.EventHandler(SubmitScorecardBtn_OnClicked);
+			submitScorecardBtn.Clicked += new global::System.EventHandler(BtnSubmit_OnClicked);
 			submitScorecardBtn.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.CenterAndExpand);
 
 			greenButtonStyleResource.Key = "GreenButtonStyle";

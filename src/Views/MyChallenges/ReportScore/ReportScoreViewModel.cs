@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using DaltaFen.Code.Services;
 using DaltaFen.Models.ApiModels.Base;
-using DaltaFen.Models.ApiModels.Leagues;
-using DaltaFen.Models.ApiModels.Settings;
 using DaltaFen.Views.Base.CustomSelectListItem;
 using DaltaFen.Views.MyChallenges.ReportScore.ViewModels;
 using Xamarin.Forms;

@@ -3,27 +3,14 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
 using Rg.Plugins.Popup.Extensions;
-using DaltaFen.Code.Buttons;
 using DaltaFen.Models.ApiModels;
-using DaltaFen.Models.DbModels;
-using DaltaFen.Views.Common.Base;
 using DaltaFen.Views.Common.PopUps;
-using DaltaFen.Views.JoinLadder.LadderManager.InviteToLadder;
-using DaltaFen.Views.JoinLadder.LadderManager.RequestToJoin;
-using DaltaFen.Views.JoinLadder.LadderManager.RequestToJoin.Payment;
-using DaltaFen.Views.JoinLadder.result;
 using DaltaFen.Views.JoinLadder.ViewRules;
 using DaltaFen.Views.MyCurrentLadder.IssueChallenge;
-using DaltaFen.Views.MyCurrentLadder.LadderNotifications.NotificationsDetails;
-using DaltaFen.Views.MyCurrentLadder.LadderNotifications.NotificationsDetails.Interfaces;
-using DaltaFen.Views.MyCurrentLadder.PlayerProfile;
 using DaltaFen.Views.MyCurrentLadder.ProposeMatch;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DaltaFen.Views.MyCurrentLadder.ViewModels;
-using DaltaFen.Views.Signup;
-using DaltaFen.Views.Signup.SignupPage;
-using DaltaFen.Views.Signup.SignupPaymentPlayer;
 using DaltaFen.Code;
 
 namespace DaltaFen.Views.MyCurrentLadder.LadderDetails

@@ -8,7 +8,6 @@ using DaltaFen.Code.Constants;
 using DaltaFen.Views.MyCurrentLadder.ViewModels;
 using DaltaFen.Views.Common.PopUps;
 using DaltaFen.Models.ApiModels.Base;
-using DaltaFen.Models.DataModels;
 
 namespace DaltaFen.Views.MyCurrentLadder.ProposeMatch
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DaltaFen.Code.Constants;
-using DaltaFen.Code.Helpers;
 using DaltaFen.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

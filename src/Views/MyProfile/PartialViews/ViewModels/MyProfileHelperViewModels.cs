@@ -1,23 +1,12 @@
 using System.Net.Http;
-using DaltaFen.Business;
 using DaltaFen.ViewModels;
-using DaltaFen.ViewModels.Base;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
-using DaltaFen.Services.ExtendedXrmCustomActions;
-using DaltaFen.Services.ExtendedXrmCustomActions.Response;
-using DaltaFen.Services.ExtendedXrmCustomActions.Parameter;
-using DaltaFen.Services.DaltaFenHttpClient;
 using DaltaFen.Views.Base;
 using Rg.Plugins.Popup.Services;
 using NodaTime;
 using NodaTime.TimeZones;
-using DaltaFen.Services.Model.BL;
 using System.Diagnostics.CodeAnalysis;
-using DaltaFen.Services.Model.Base;
-using DaltaFen.Services.Cache;
-using DaltaFen.Utils;
-using UXDivers.Artina.Auth.Model;
 
 namespace DaltaFen.Views.MyProfile.PartialViews.ViewModels
 {

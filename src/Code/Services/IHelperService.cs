@@ -1,0 +1,9 @@
+using DaltaFen.Stripe;
+
+namespace DaltaFen.Code.Services
+{
+    public interface IHelperService : IStripeServices
+    {
+        bool IsNetworkAvailable();
+    }
+}

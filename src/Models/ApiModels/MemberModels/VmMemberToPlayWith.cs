@@ -1,0 +1,6 @@
+namespace DaltaFen.Models.ApiModels.MemberModels
+{
+    public class VmMemberToPlayWith
+    {
+    }
+}

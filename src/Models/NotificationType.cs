@@ -1,0 +1,10 @@
+namespace DaltaFen.Models
+{
+    public enum NotificationType
+    {
+        Confirmation,
+        Notification,
+        Success,
+        Warning
+    }
+}

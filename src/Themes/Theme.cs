@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace DaltaFen.Themes
+{
+    public enum Theme
+    {
+    }
+
+    public class MainTheme : ResourceDictionary
+    {
+    }
+}

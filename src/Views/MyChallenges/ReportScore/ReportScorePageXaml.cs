@@ -1,0 +1,8 @@
+using DaltaFen.Views.Base;
+
+namespace DaltaFen.Views.MyChallenges.ReportScore
+{
+    public abstract class ReportScorePageXaml : ModelBoundContentPage<ReportScoreViewModel>
+    {
+    }
+}
