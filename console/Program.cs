@@ -6,7 +6,8 @@ namespace DaltaFen.Console
 {
     /// <summary>
     /// The start: what the phone project's start does, on the console stand-in of the platform.
-    /// The server comes from the first argument or DALTAFEN_API_URL.
+    /// The server comes from the first argument or DALTAFEN_API_URL; without either, the club's
+    /// server stand-in runs in this process on a free loopback port.
     /// </summary>
     public static class Program
     {
@@ -14,10 +15,7 @@ namespace DaltaFen.Console
         {
             var server = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("DALTAFEN_API_URL");
             if (string.IsNullOrWhiteSpace(server))
-            {
-                System.Console.Error.WriteLine("Give the server address as the first argument or in DALTAFEN_API_URL, e.g. http://127.0.0.1:5080");
-                return 2;
-            }
+                server = LadderServer.ClubServer.Start().Address;
             UseServer(server);
 
             var host = ConsoleHost.Initialize();

@@ -368,7 +368,7 @@ namespace ConsolePlatform
         static string LabelText(Label label) =>
             label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
 
-        void Walk(Element element, int depth, StringBuilder text)
+        void Walk(Element element, int depth, StringBuilder text, Action rowTap = null)
         {
             if (element is VisualElement visual && !visual.IsVisible)
                 return;
@@ -379,8 +379,9 @@ namespace ConsolePlatform
             {
                 case Label label:
                     var labelText = LabelText(label);
+                    // A touch on a label inside a list row that does not handle it taps the row.
                     if (!string.IsNullOrWhiteSpace(labelText) || tap != null)
-                        Add(text, depth, "label \"" + labelText + "\"" + mark, label, tap);
+                        Add(text, depth, "label \"" + labelText + "\"" + mark, label, tap ?? rowTap);
                     return;
                 case Entry entry:
                     Add(text, depth, "entry \"" + entry.Placeholder + "\": " + (entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text) + mark, entry, tap);
@@ -413,6 +414,10 @@ namespace ConsolePlatform
                 case ListView list:
                     WalkList(list, depth, text);
                     return;
+                case ActivityIndicator indicator:
+                    if (indicator.IsRunning)
+                        text.Append(new string(' ', depth * 2)).AppendLine("(loading)");
+                    return;
             }
             if (tap != null)
                 Add(text, depth, "tap area", element, tap);
@@ -422,14 +427,14 @@ namespace ConsolePlatform
                     Walk(page.Content, depth, text);
                     break;
                 case ScrollView scroll:
-                    Walk(scroll.Content, depth, text);
+                    Walk(scroll.Content, depth, text, rowTap);
                     break;
                 case ContentView contentView:
-                    Walk(contentView.Content, depth, text);
+                    Walk(contentView.Content, depth, text, rowTap);
                     break;
                 case Layout<View> layout:
                     foreach (var child in layout.Children)
-                        Walk(child, depth, text);
+                        Walk(child, depth, text, rowTap);
                     break;
             }
         }
@@ -446,9 +451,10 @@ namespace ConsolePlatform
                 cell.Parent = list;
                 cell.BindingContext = item;
                 var row = index++;
-                Add(text, depth, "row " + (row + 1), cell, () => list.NotifyRowTapped(row, cell));
+                Action tapRow = () => list.NotifyRowTapped(row, cell);
+                Add(text, depth, "row " + (row + 1), cell, tapRow);
                 if (cell is ViewCell viewCell)
-                    Walk(viewCell.View, depth + 1, text);
+                    Walk(viewCell.View, depth + 1, text, tapRow);
                 else if (cell is TextCell textCell)
                     text.Append(new string(' ', (depth + 1) * 2)).AppendLine(textCell.Text + " " + textCell.Detail);
             }

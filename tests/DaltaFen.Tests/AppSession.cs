@@ -3,6 +3,10 @@ using System.IO;
 using System.Linq;
 using ConsolePlatform;
 using DaltaFen.Code.Services;
+using DaltaFen.Models.ApiModels.AuthModels;
+using LadderServer;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,11 +14,14 @@ using Xunit;
 namespace DaltaFen.Tests
 {
     /// <summary>
-    /// The real App on the console platform, driven through the host's commands, with the
-    /// credentials kept in a folder of this test run's own.
+    /// The club's server stand-in on a free loopback port with a fresh copy of the seed, and the
+    /// real App on the console platform, driven through the host's commands. Credentials are kept
+    /// in a folder of this test run's own.
     /// </summary>
     public sealed class AppSession : IDisposable
     {
+        readonly WebApplication server;
+
         static AppSession()
         {
             var dataHome = Path.Combine(Path.GetTempPath(), "daltafen-tests-" + Environment.ProcessId);
@@ -22,15 +29,24 @@ namespace DaltaFen.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
         }
 
-        public AppSession(string server = "http://127.0.0.1:9")
+        /// <summary>Starts the app; with a user name and password, as a member whose credentials are stored.</summary>
+        public AppSession(string userName = null, string password = null)
         {
-            new CredentialsService().DeleteCredentials();
-            DaltaFen.Console.Program.UseServer(server);
+            string address;
+            (server, address) = ClubServer.Start();
+            Credentials.DeleteCredentials();
+            if (userName != null)
+                Credentials.SaveCredentials(new UserAccount { UserName = userName, Password = password });
+            DaltaFen.Console.Program.UseServer(address);
             Host = ConsoleHost.Initialize();
             Screen = Host.Start(() => new App());
         }
 
         public ConsoleHost Host { get; }
+
+        public ClubData Data => server.Services.GetRequiredService<ClubData>();
+
+        public ICredentialsService Credentials { get; } = new CredentialsService();
 
         public string Screen { get; private set; }
 
@@ -39,10 +55,27 @@ namespace DaltaFen.Tests
         /// <summary>Taps the element whose description holds the given text.</summary>
         public string Tap(string text) => Do("tap " + Number(text));
 
+        public string Type(string field, string text) => Do("type " + Number(field) + " " + text);
+
+        public string Answer(string answer) => Do("answer " + answer);
+
         public int Number(string text) =>
             Host.Elements.FirstOrDefault(e => e.Text.Contains(text))?.Number
             ?? throw new InvalidOperationException("no element \"" + text + "\" on\n" + Screen);
 
-        public void Dispose() => Host.Shutdown();
+        public string SignIn(string userName, string password)
+        {
+            Type("entry \"Username\"", userName);
+            Type("entry \"Password\"", password);
+            return Tap("[LOGIN]");
+        }
+
+        public void Dispose()
+        {
+            Host.Shutdown();
+            // The server's own work must not wait for the app's main thread, which stops here.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            server.StopAsync().GetAwaiter().GetResult();
+        }
     }
 }

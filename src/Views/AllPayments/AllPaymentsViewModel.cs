@@ -52,7 +52,7 @@ namespace DaltaFen.Views.AllPayments
                     // Saved credentials are cleared before the login page opens, so the expired
                     // session is not reused.
                     storeService.DeleteCredentials();
-                    await Navigation.PushModalAsync(new LoginPage(ex.Message));
+                    await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
                 }
             }
             LoadCommand.ChangeCanExecute();

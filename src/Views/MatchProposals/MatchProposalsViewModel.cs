@@ -114,7 +114,7 @@ namespace DaltaFen.Views.MatchProposals
                         this.storeService = DependencyService.Get<ICredentialsService>();
                     this.storeService.DeleteCredentials();
                     // The login page is shown modally and is given the exception's message.
-                    await this.Navigation.PushModalAsync(new LoginPage(ex.Message));
+                    await this.Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
                 }
             }
 

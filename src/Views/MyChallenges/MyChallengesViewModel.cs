@@ -97,7 +97,7 @@ namespace DaltaFen.Views.MyChallenges
                     if (this.storeService == null)
                         this.storeService = DependencyService.Get<ICredentialsService>();
                     this.storeService.DeleteCredentials();
-                    await this.Navigation.PushModalAsync(new LoginPage(ex.Message));
+                    await this.Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
                 }
             }
 

@@ -105,7 +105,7 @@ namespace DaltaFen.Views.MyCurrentLadder
                     // Stored credentials are cleared before the login page opens, and the
                     // exception message is shown there.
                     storeService.DeleteCredentials();
-                    await Navigation.PushModalAsync(new LoginPage(ex.Message));
+                    await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
                 }
             }
             LoadMyCurrentLadderCommand.ChangeCanExecute();

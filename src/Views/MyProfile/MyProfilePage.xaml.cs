@@ -147,7 +147,7 @@ namespace DaltaFen.Views.MyProfile
                         if (ViewModel.Data.OldUserName != ViewModel.Data.UserName)
                         {
                             App.StoreService.DeleteCredentials();
-                            await Navigation.PushModalAsync(new LoginPage(null));
+                            await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(null)));
                         }
                         return;
                     }

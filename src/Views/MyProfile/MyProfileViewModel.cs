@@ -83,7 +83,7 @@ namespace DaltaFen.Views.MyProfile
                     // login is not reused.
                     storeService.DeleteCredentials();
 
-                    await Navigation.PushModalAsync(new LoginPage(ex.Message));
+                    await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
                 }
             }
 
@@ -111,7 +111,7 @@ namespace DaltaFen.Views.MyProfile
 
                     storeService.DeleteCredentials();
 
-                    await Navigation.PushModalAsync(new LoginPage(ex.Message));
+                    await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
                 }
             }
 

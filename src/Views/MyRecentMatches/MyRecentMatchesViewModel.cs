@@ -103,7 +103,7 @@ namespace DaltaFen.Views.MyRecentMatches
                     }
                     this.storeService.DeleteCredentials();
                     // The login page receives the exception's message.
-                    await this.Navigation.PushModalAsync(new LoginPage(ex.Message));
+                    await this.Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
 
                 }
             }

@@ -52,7 +52,7 @@ namespace DaltaFen.Views.Navigation
             if (resp)
             {
                 App.StoreService.DeleteCredentials();
-                await Navigation.PushModalAsync(new LoginPage(null));
+                await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(null)));
             }
         }
     }

@@ -92,7 +92,7 @@ namespace DaltaFen.Views.AllMatches.AllLadderMatches
                     // DependencyService.
                     if (storeService == null) storeService = DependencyService.Get<ICredentialsService>();
                     storeService.DeleteCredentials();
-                    await Navigation.PushModalAsync(new LoginPage(ex.Message));
+                    await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
                 }
             }
             // Runs after both the success path and the caught failure.

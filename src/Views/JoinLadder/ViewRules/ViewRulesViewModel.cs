@@ -93,7 +93,7 @@ namespace DaltaFen.Views.JoinLadder.ViewRules
                     // Credentials are deleted before the modal sign-in page opens with the
                     // exception message.
                     storeService.DeleteCredentials();
-                    await Navigation.PushModalAsync(new LoginPage(exception.Message));
+                    await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(exception.Message)));
                 }
             }
             LoadCommand.ChangeCanExecute();

@@ -139,7 +139,7 @@ namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
 
                     storeService.DeleteCredentials();
 
-                    await Navigation.PushModalAsync(new LoginPage(e.Message));
+                    await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(e.Message)));
                 }
             }
             LoadCommand.ChangeCanExecute();

@@ -127,7 +127,7 @@ namespace DaltaFen.Views.MyCurrentLadder.IssueChallenge
 
                 storeService.DeleteCredentials();
 
-                await Navigation.PushModalAsync(new LoginPage(ex.Message));
+                await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
             }
             catch (Exception)
             {

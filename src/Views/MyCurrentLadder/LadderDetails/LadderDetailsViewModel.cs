@@ -88,7 +88,7 @@ namespace DaltaFen.Views.MyCurrentLadder.LadderDetails
                     if (storeService == null)
                         storeService = DependencyService.Get<ICredentialsService>();
                     storeService.DeleteCredentials();
-                    await Navigation.PushModalAsync(new LoginPage(e.Message));
+                    await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(e.Message)));
                 }
             }
             finally

@@ -250,7 +250,7 @@ public ObservableCollection<DashboardMenuNavigationLink> DashboardLinks
                             // Stored credentials are removed before the login page opens, and that
                             // page receives the exception message.
                             storeService.DeleteCredentials();
-                                       await Navigation.PushModalAsync(new LoginPage(ex.Message));
+                                       await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
                         }
 					}
 
