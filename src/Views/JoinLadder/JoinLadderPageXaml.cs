@@ -1,6 +1,3 @@
-using Rg.Plugins.Popup.Extensions;
-using DaltaFen.Views.Logins.ForgotPassword;
-
 namespace DaltaFen.Views.JoinLadder
 {
     /// <summary>

@@ -1,6 +1,4 @@
 using DaltaFen.Views.Base;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace DaltaFen.Views.MyCurrentLadder.IssueChallenge
 {
