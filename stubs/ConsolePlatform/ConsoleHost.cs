@@ -368,6 +368,9 @@ namespace ConsolePlatform
         static string LabelText(Label label) =>
             label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
 
+        static string FirstText(Element element) => element is Label label ? LabelText(label)
+            : ((IElementController)element).LogicalChildren.Select(FirstText).FirstOrDefault(t => !string.IsNullOrWhiteSpace(t));
+
         void Walk(Element element, int depth, StringBuilder text, Action rowTap = null)
         {
             if (element is VisualElement visual && !visual.IsVisible)
@@ -420,7 +423,7 @@ namespace ConsolePlatform
                     return;
             }
             if (tap != null)
-                Add(text, depth, "tap area", element, tap);
+                Add(text, depth, "tap area \"" + FirstText(element) + "\"", element, tap);
             switch (element)
             {
                 case ContentPage page:

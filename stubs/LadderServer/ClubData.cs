@@ -21,6 +21,9 @@ public class Member
     public string FullName => FirstName + " " + LastName;
 }
 
+/// <summary>A choice in a list the app shows, as its SelectListItem reads it.</summary>
+public record SelectItem(string Text, string Value);
+
 public class PaymentProfile
 {
     public int Id { get; set; }
@@ -67,6 +70,8 @@ public class Team
     public List<int> MemberIds { get; set; } = new();
     public int Rank { get; set; }
     public bool OnLeave { get; set; }
+    /// <summary>Challenges the team may still issue beyond the ladder's challenge range.</summary>
+    public int WildcardsLeft { get; set; }
     /// <summary>A dropped team leaves the rankings; its played matches stay.</summary>
     public bool Dropped { get; set; }
 }
@@ -167,6 +172,52 @@ public class ClubData
                                      && !Team(c.ChallengerTeamId).MemberIds.Contains(member.Id)
                                      && c.ProposerId != member.Id && c.PartnerId != member.Id
                                      && c.OpponentId != member.Id && c.OpponentPartnerId != member.Id);
+    }
+
+    /// <summary>The ladder's teams still on it, best rank first.</summary>
+    public List<Team> Rankings(int ladderId) => Teams.Where(t => t.LadderId == ladderId && !t.Dropped).OrderBy(t => t.Rank).ToList();
+
+    public int OpenChallengeCount(Team team) =>
+        Challenges.Count(c => ChallengeStatus.IsOpen(c.Status) && (c.ChallengerTeamId == team.Id || c.OpponentTeamId == team.Id));
+
+    /// <summary>The open challenge between two teams, either way round.</summary>
+    public Challenge OpenChallengeBetween(Team a, Team b) =>
+        Challenges.FirstOrDefault(c => ChallengeStatus.IsOpen(c.Status)
+                                       && ((c.ChallengerTeamId == a.Id && c.OpponentTeamId == b.Id) || (c.ChallengerTeamId == b.Id && c.OpponentTeamId == a.Id)));
+
+    /// <summary>
+    /// Why my team may not challenge the other team; empty when it may. A team challenges teams
+    /// ranked above it, up to the ladder's challenge range or further with a wildcard, while both
+    /// are under the ladder's limit of open challenges and the other team is not on leave.
+    /// </summary>
+    public List<string> IneligibilityReasons(Team mine, Team other, out string eligibilityFlag)
+    {
+        var ladder = Ladder(mine.LadderId);
+        var reasons = new List<string>();
+        eligibilityFlag = "InRange";
+        if (mine.Rank - other.Rank > ladder.ChallengeRange)
+        {
+            if (mine.WildcardsLeft > 0)
+                eligibilityFlag = "Wildcard";
+            else
+                reasons.Add($"You may challenge up to {ladder.ChallengeRange} places above your rank.");
+        }
+        if (mine.OnLeave)
+            reasons.Add("You are on temporary leave from this ladder.");
+        if (other.OnLeave)
+            reasons.Add(TeamName(other) + " is on temporary leave.");
+        if (OpenChallengeCount(mine) >= ladder.MaxOpenChallenges)
+            reasons.Add($"You already have {OpenChallengeCount(mine)} open challenge(s), the most this ladder allows.");
+        if (OpenChallengeCount(other) >= ladder.MaxOpenChallenges)
+            reasons.Add(TeamName(other) + " already has the most open challenges this ladder allows.");
+        return reasons;
+    }
+
+    /// <summary>Moves every team ranked below the given rank up one place.</summary>
+    public void CloseRanksBelow(int ladderId, int rank)
+    {
+        foreach (var team in Rankings(ladderId).Where(t => t.Rank > rank))
+            team.Rank--;
     }
 
     public IEnumerable<Match> MatchesOf(Member member)

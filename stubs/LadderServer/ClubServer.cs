@@ -39,6 +39,8 @@ public static class ClubServer
 
         var api = app.MapGroup("/api/v1");
         AccountEndpoints.Map(api);
+        LadderEndpoints.Map(api);
+        ChallengeEndpoints.Map(api);
         return app;
     }
 

@@ -34,10 +34,9 @@ namespace DaltaFen.Views.MyCurrentLadder.ProposeMatch
         {
             base.OnAppearing();
             vm = ViewModel;
-            // Data is replaced by a fresh server copy every time the page appears, including on
-            // return from a selection page. Only the choices kept on vm itself (ids, names, date,
-            // time) carry over between appearances.
-            vm.Data = await App.ApiManager.GetProposeMatchModel(vm.LadderId);
+            // Data is loaded on the first appearance only, so a return from a selection page keeps
+            // what the user entered in the form (other location, show-my-email).
+            vm.Data = vm.Data ?? await App.ApiManager.GetProposeMatchModel(vm.LadderId);
             // Each Value must be a numeric string, because Convert.ToInt32 throws on anything
             // else. A null Value becomes 0.
             vm.Data.CustomList = vm.Data.LocationsSelectListItem.Select(x => new VmCustomSelectListItem { Id = Convert.ToInt32(x.Value), Label = x.Text }).ToList();
