@@ -135,7 +135,7 @@ namespace DaltaFen.Tests
                 app.Do("back");
 
                 app.Tap("[SCORE]");
-                Assert.Contains("Report Score", app.Screen);
+                Assert.Contains("== Winner ==", app.Screen);
             }
         }
 
