@@ -31,6 +31,7 @@ namespace ConsolePlatform
 
         readonly List<ScreenElement> elements = new List<ScreenElement>();
         readonly List<string> messages = new List<string>();
+        readonly HashSet<NavigationPage> animatedPages = new HashSet<NavigationPage>();
         List<Page> shownPages = new List<Page>();
 
         ConsoleHost(MainThread mainThread)
@@ -245,6 +246,7 @@ namespace ConsolePlatform
                 switch (page)
                 {
                     case NavigationPage navigationPage:
+                        AnimatePops(navigationPage);
                         Add(navigationPage.CurrentPage);
                         break;
                     case MasterDetailPage masterDetail:
@@ -261,6 +263,22 @@ namespace ConsolePlatform
             if (popups.Count > 0)
                 pages.Add(popups[popups.Count - 1]);
             return pages;
+        }
+
+        /// <summary>
+        /// A phone's renderer animates a pop, so the page leaves the stack only after the code that
+        /// asked for it has gone on; here the pop completes on the next turn of the main thread.
+        /// </summary>
+        void AnimatePops(NavigationPage navigationPage)
+        {
+            if (!animatedPages.Add(navigationPage))
+                return;
+            ((INavigationPageController)navigationPage).PopRequested += (sender, args) =>
+            {
+                var animation = new System.Threading.Tasks.TaskCompletionSource<bool>();
+                args.Task = animation.Task;
+                MainThread.Enqueue(() => animation.SetResult(true));
+            };
         }
 
         /// <summary>Sends Disappearing and Appearing for the pages that stopped or started showing.</summary>

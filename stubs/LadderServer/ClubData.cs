@@ -53,8 +53,8 @@ public class Ladder
     public List<string> AdminEmails { get; set; } = new();
     public string ClubPublishableKey { get; set; }
 
-    /// <summary>Ladder types played by teams of two.</summary>
-    public bool IsDoubles => LadderTypeId is 2 or 4 or 5 or 7 or 9;
+    /// <summary>Ladder types whose teams are two players who join together.</summary>
+    public bool IsDoubles => LadderTypeId is 2 or 4 or 5 or 7;
 }
 
 public class Location

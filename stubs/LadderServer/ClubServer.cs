@@ -41,6 +41,7 @@ public static class ClubServer
         AccountEndpoints.Map(api);
         LadderEndpoints.Map(api);
         ChallengeEndpoints.Map(api);
+        JoinEndpoints.Map(api);
         return app;
     }
 

@@ -38,6 +38,8 @@ namespace DaltaFen.Views.JoinLadder
         {
             try
             {
+                // The payment and partner pages return here without clearing the busy flag.
+                ViewModel.IsBusy = false;
                 ViewModel.LoadCommand.Execute(null);
                 // JoinBtn_OnClicked calls JoinLadder through this field, so it must be set before
                 // any join.

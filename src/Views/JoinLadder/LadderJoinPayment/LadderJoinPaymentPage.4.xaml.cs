@@ -75,8 +75,9 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                     }
 
                     // Spaces are stripped and written back, so "1234 5678 9012" counts as 12
-                    // characters and the token is made from digits only.
-                    ViewModel.CreditCard.CardNumber = ViewModel.CreditCard.CardNumber.Replace(" ", "");
+                    // characters and the token is made from digits only. A field never typed in
+                    // stays null and fails the empty check below.
+                    ViewModel.CreditCard.CardNumber = ViewModel.CreditCard.CardNumber?.Replace(" ", "");
                     if (ViewModel.CreditCard.CardNumber.IsEmptyString())
                     {
                         await DisplayAlert("Validation Error", "Card Number is required", "Retry");

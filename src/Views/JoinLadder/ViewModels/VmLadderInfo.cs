@@ -75,7 +75,16 @@ namespace DaltaFen.Views.JoinLadder.ViewModels
             }
         }
 
-        public bool SaveForFuture { get; set; }
+        private bool _saveForFuture;
+        public bool SaveForFuture
+        {
+            get { return _saveForFuture; }
+            set
+            {
+                _saveForFuture = value;
+                OnPropertyChanged(nameof(SaveForFuture));
+            }
+        }
 
         private bool _isMultiTeamLeague;
         public bool IsMultiTeamLeague
