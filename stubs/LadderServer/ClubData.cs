@@ -169,6 +169,7 @@ public class ClubData
     {
         var ladderIds = TeamsOf(member).Select(t => t.LadderId).ToHashSet();
         return Challenges.Where(c => c.Status == ChallengeStatus.Proposal && ladderIds.Contains(c.LadderId)
+                                     && (!Ladder(c.LadderId).IsIndividualLadder || OpenSpots(c) > 0)
                                      && !Team(c.ChallengerTeamId).MemberIds.Contains(member.Id)
                                      && c.ProposerId != member.Id && c.PartnerId != member.Id
                                      && c.OpponentId != member.Id && c.OpponentPartnerId != member.Id);
@@ -219,6 +220,9 @@ public class ClubData
         foreach (var team in Rankings(ladderId).Where(t => t.Rank > rank))
             team.Rank--;
     }
+
+    public static int OpenSpots(Challenge proposal) =>
+        new[] { proposal.PartnerId, proposal.OpponentId, proposal.OpponentPartnerId }.Count(id => id == null);
 
     public IEnumerable<Match> MatchesOf(Member member)
     {

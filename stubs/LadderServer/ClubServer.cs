@@ -42,6 +42,7 @@ public static class ClubServer
         LadderEndpoints.Map(api);
         ChallengeEndpoints.Map(api);
         JoinEndpoints.Map(api);
+        MatchEndpoints.Map(api);
         return app;
     }
 

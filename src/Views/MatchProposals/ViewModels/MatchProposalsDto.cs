@@ -34,5 +34,7 @@ namespace DaltaFen.Views.MatchProposals.ViewModels
             }
         }
         public int OpenSlots { get; set; }
+
+        public bool IsPartnerNameVisible { get; set; } = true;
     }
 }
