@@ -43,6 +43,7 @@ public static class ClubServer
         ChallengeEndpoints.Map(api);
         JoinEndpoints.Map(api);
         MatchEndpoints.Map(api);
+        ProfileEndpoints.Map(app, api);
         return app;
     }
 
