@@ -42,6 +42,15 @@ namespace DaltaFen.Tests
             Screen = Host.Start(() => new App());
         }
 
+        /// <summary>Starts as the seed member with stored credentials and opens the dashboard tile if named.</summary>
+        public static AppSession SignedIn(string member, string tile = null)
+        {
+            var app = new AppSession(member, member + "-pass");
+            if (tile != null)
+                app.Tap("label \"" + tile + "\"");
+            return app;
+        }
+
         public ConsoleHost Host { get; }
 
         public ClubData Data => server.Services.GetRequiredService<ClubData>();
@@ -58,6 +67,26 @@ namespace DaltaFen.Tests
         public string Type(string field, string text) => Do("type " + Number(field) + " " + text);
 
         public string Answer(string answer) => Do("answer " + answer);
+
+        /// <summary>Types into the first entry after the label with this caption.</summary>
+        public string Fill(string caption, string text)
+        {
+            var elements = Host.Elements.ToList();
+            var start = elements.FindIndex(e => e.Text == "label \"" + caption + "\"");
+            return Do("type " + elements.Skip(start).First(e => e.Text.StartsWith("entry")).Number + " " + text);
+        }
+
+        /// <summary>The elements of the list row that holds an element with this text.</summary>
+        public System.Collections.Generic.List<ConsoleHost.ScreenElement> Row(string text)
+        {
+            var elements = Host.Elements.ToList();
+            var start = elements.FindLastIndex(elements.FindIndex(e => e.Text.Contains(text)), e => e.Text.StartsWith("row "));
+            return elements.Skip(start + 1).TakeWhile(e => !e.Text.StartsWith("row ")).ToList();
+        }
+
+        /// <summary>Taps the button with this text on the list row that holds the given text.</summary>
+        public string TapInRow(string rowText, string button) =>
+            Do("tap " + Row(rowText).First(e => e.Text == "button [" + button + "]").Number);
 
         public int Number(string text) =>
             Host.Elements.FirstOrDefault(e => e.Text.Contains(text))?.Number

@@ -6,21 +6,7 @@ namespace DaltaFen.Tests
 {
     public class ChallengeTests
     {
-        static AppSession OnMyChallenges(string member)
-        {
-            var app = new AppSession(member, member + "-pass");
-            app.Tap("label \"My Challenges\"");
-            return app;
-        }
-
-        /// <summary>Taps the button with this text on the row whose text holds the given words.</summary>
-        static void TapOnRow(AppSession app, string rowText, string button)
-        {
-            var elements = app.Host.Elements.ToList();
-            var start = elements.FindLastIndex(elements.FindIndex(e => e.Text.Contains(rowText)), e => e.Text.StartsWith("row "));
-            var target = elements.Skip(start + 1).TakeWhile(e => !e.Text.StartsWith("row ")).First(e => e.Text == "button [" + button + "]");
-            app.Do("tap " + target.Number);
-        }
+        static AppSession OnMyChallenges(string member) => AppSession.SignedIn(member, "My Challenges");
 
         /// <summary>Picks a value for one cell of a set row: 0 winner games, 1 loser games, 2 and 3 the tie-break.</summary>
         static void SetCell(AppSession app, int set, int cell, int value)
@@ -34,7 +20,7 @@ namespace DaltaFen.Tests
 
         static void StartReport(AppSession app, string winner, int sets)
         {
-            TapOnRow(app, "Bob Stone", "REPORT SCORE");
+            app.TapInRow("Bob Stone", "REPORT SCORE");
             app.Tap("label \"" + winner + "\"");
             app.Tap("label \"" + sets + "\"");
             app.Tap("[NEXT]");
@@ -55,7 +41,7 @@ namespace DaltaFen.Tests
 
             using (var app = OnMyChallenges("carl"))
             {
-                TapOnRow(app, "Ann Lee", "WITHDRAW");
+                app.TapInRow("Ann Lee", "WITHDRAW");
                 app.Answer("yes");
                 Assert.Equal("Challenge Withdrawn!", app.Host.PendingAlert.Message);
                 app.Answer("Ok");
@@ -69,13 +55,13 @@ namespace DaltaFen.Tests
         {
             using (var app = OnMyChallenges("ann"))
             {
-                TapOnRow(app, "Carl Diaz", "ACCEPT");
+                app.TapInRow("Carl Diaz", "ACCEPT");
                 app.Answer("yes");
                 Assert.Equal("Challenge Accepted", app.Host.PendingAlert.Message);
                 app.Answer("Ok");
                 Assert.Equal(ChallengeStatus.Accepted, app.Data.Challenges.Single(c => c.Id == 101).Status);
 
-                TapOnRow(app, "Carl Diaz", "WITHDRAW");
+                app.TapInRow("Carl Diaz", "WITHDRAW");
                 app.Answer("yes");
                 Assert.Equal("Challenge Withdrawn!", app.Host.PendingAlert.Message);
                 app.Answer("Ok");
@@ -85,7 +71,7 @@ namespace DaltaFen.Tests
 
             using (var app = OnMyChallenges("gina"))
             {
-                TapOnRow(app, "Ann Lee / Bob Stone", "DENY");
+                app.TapInRow("Ann Lee / Bob Stone", "DENY");
                 app.Answer("yes");
                 Assert.Equal("Challenge Denied", app.Host.PendingAlert.Message);
                 app.Answer("Ok");

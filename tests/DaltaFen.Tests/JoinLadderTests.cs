@@ -8,28 +8,9 @@ namespace DaltaFen.Tests
 {
     public class JoinLadderTests
     {
-        static AppSession OnJoinLadder(string member)
-        {
-            var app = new AppSession(member, member + "-pass");
-            app.Tap("label \"Join Ladder\"");
-            return app;
-        }
+        static AppSession OnJoinLadder(string member) => AppSession.SignedIn(member, "Join Ladder");
 
-        /// <summary>Taps a button on the row of the named ladder.</summary>
-        static void TapOnLadder(AppSession app, string ladder, string button)
-        {
-            var elements = app.Host.Elements.ToList();
-            var start = elements.FindIndex(e => e.Text == "label \"" + ladder + "\"");
-            app.Do("tap " + elements.Skip(start).First(e => e.Text == "button [" + button + "]").Number);
-        }
-
-        /// <summary>Types into the entry of the payment page's row with this caption.</summary>
-        static void Fill(AppSession app, string caption, string text)
-        {
-            var elements = app.Host.Elements.ToList();
-            var start = elements.FindIndex(e => e.Text == "label \"" + caption + "\"");
-            app.Do("type " + elements.Skip(start).First(e => e.Text.StartsWith("entry")).Number + " " + text);
-        }
+        static void TapOnLadder(AppSession app, string ladder, string button) => app.TapInRow("label \"" + ladder + "\"", button);
 
         static string JoinAndGetMessage(AppSession app)
         {
@@ -119,27 +100,27 @@ namespace DaltaFen.Tests
                 app.Tap("label \"Iris King\"");
                 Assert.Contains("label \"Iris King\"", app.Screen);
 
-                Fill(app, "First Name", "");
+                app.Fill("First Name", "");
                 Assert.Equal("First Name is required", JoinAndGetMessage(app));
-                Fill(app, "First Name", "Erin");
-                Fill(app, "Last Name", "");
+                app.Fill("First Name", "Erin");
+                app.Fill("Last Name", "");
                 Assert.Equal("Last Name is required", JoinAndGetMessage(app));
-                Fill(app, "Last Name", "Gray");
+                app.Fill("Last Name", "Gray");
                 Assert.Equal("Card Number is required", JoinAndGetMessage(app));
-                Fill(app, "Card Number", "42424242");
+                app.Fill("Card Number", "42424242");
                 Assert.Equal("Card Number is incorrect", JoinAndGetMessage(app));
-                Fill(app, "Card Number", "4242424242424241");
+                app.Fill("Card Number", "4242424242424241");
                 Assert.Contains("entry \"\": 4242 4242 4242 4241", app.Screen);
                 Assert.Equal("Expiry Date is required", JoinAndGetMessage(app));
-                Fill(app, "Expiry Date (MM/YY)", "12");
+                app.Fill("Expiry Date (MM/YY)", "12");
                 Assert.Equal("CVV is required", JoinAndGetMessage(app));
-                Fill(app, "CVV", "123");
+                app.Fill("CVV", "123");
                 Assert.Equal("Incorrect Expiration Date", JoinAndGetMessage(app));
-                Fill(app, "Expiry Date (MM/YY)", "1230");
+                app.Fill("Expiry Date (MM/YY)", "1230");
                 Assert.Contains("entry \"\": 12/30", app.Screen);
                 Assert.Equal("CVV is required", JoinAndGetMessage(app));
-                Fill(app, "Card Number", "4242424242424242");
-                Fill(app, "Email", "");
+                app.Fill("Card Number", "4242424242424242");
+                app.Fill("Email", "");
                 Assert.Equal("Something wrong, please try again", JoinAndGetMessage(app));
 
                 app.Tap("tap area \"Save Billing Profile?\"");
@@ -183,9 +164,9 @@ namespace DaltaFen.Tests
                 using (var app = OnJoinLadder("erin"))
                 {
                     TapOnLadder(app, "Winter League", "JOIN LADDER");
-                    Fill(app, "Card Number", "4242424242424242");
-                    Fill(app, "Expiry Date (MM/YY)", "1230");
-                    Fill(app, "CVV", "123");
+                    app.Fill("Card Number", "4242424242424242");
+                    app.Fill("Expiry Date (MM/YY)", "1230");
+                    app.Fill("CVV", "123");
                     app.Tap("button [JOIN]");
 
                     Assert.Contains("== Winter League Details ==", app.Screen);

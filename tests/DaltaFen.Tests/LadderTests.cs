@@ -6,12 +6,7 @@ namespace DaltaFen.Tests
 {
     public class LadderTests
     {
-        static AppSession OnMyLadders(string member)
-        {
-            var app = new AppSession(member, member + "-pass");
-            app.Tap("label \"My Ladders\"");
-            return app;
-        }
+        static AppSession OnMyLadders(string member) => AppSession.SignedIn(member, "My Ladders");
 
         static void OpenRankings(AppSession app, string ladder)
         {
@@ -20,13 +15,8 @@ namespace DaltaFen.Tests
         }
 
         /// <summary>The button on the rankings row of the named player.</summary>
-        static string RowButton(AppSession app, string player)
-        {
-            var elements = app.Host.Elements.ToList();
-            var start = elements.FindIndex(e => e.Text.Contains(". " + player));
-            var next = elements.Skip(start + 1).TakeWhile(e => !e.Text.StartsWith("row ")).FirstOrDefault(e => e.Text.StartsWith("button"));
-            return next?.Text;
-        }
+        static string RowButton(AppSession app, string player) =>
+            app.Row(". " + player).FirstOrDefault(e => e.Text.StartsWith("button"))?.Text;
 
         [Fact]
         public void My_ladders_lists_ranks_partner_and_wildcard_and_a_row_opens_its_details()

@@ -6,17 +6,10 @@ namespace DaltaFen.Tests
 {
     public class MatchTests
     {
-        static AppSession On(string member, string tile)
-        {
-            var app = new AppSession(member, member + "-pass");
-            app.Tap("label \"" + tile + "\"");
-            return app;
-        }
-
         [Fact]
         public void Open_proposals_are_listed_and_an_empty_list_says_so()
         {
-            using (var app = On("ann", "Open Proposals"))
+            using (var app = AppSession.SignedIn("ann", "Open Proposals"))
             {
                 Assert.Contains("label \"Carl Diaz / Hank Jones\"", app.Screen);
                 Assert.Contains("label \"Gina Ito\"", app.Screen);
@@ -35,7 +28,7 @@ namespace DaltaFen.Tests
         [Fact]
         public void Accepting_a_team_proposal_makes_it_a_challenge_of_both_teams()
         {
-            using (var app = On("ann", "Open Proposals"))
+            using (var app = AppSession.SignedIn("ann", "Open Proposals"))
             {
                 app.Tap("button [ACCEPT]");
                 app.Answer("yes");
@@ -54,7 +47,7 @@ namespace DaltaFen.Tests
         [Fact]
         public void View_spots_shows_the_match_and_accepting_an_open_spot_reserves_it()
         {
-            using (var app = On("ann", "Open Proposals"))
+            using (var app = AppSession.SignedIn("ann", "Open Proposals"))
             {
                 app.Tap("button [VIEW SPOTS]");
                 Assert.Contains("label \"Mon, Dec 28, 2026 4:30 PM\"", app.Screen);
@@ -74,7 +67,7 @@ namespace DaltaFen.Tests
         [Fact]
         public void All_matches_lists_the_ladders_with_counts_and_opens_a_ladder_s_matches()
         {
-            using (var app = On("ann", "All Matches"))
+            using (var app = AppSession.SignedIn("ann", "All Matches"))
             {
                 Assert.Contains("label \"Singles Ladder\"", app.Screen);
                 Assert.Contains("label \"2\"", app.Screen);
@@ -82,17 +75,17 @@ namespace DaltaFen.Tests
                 Assert.Contains("== Singles Ladder Matches ==", app.Screen);
             }
 
-            using (var app = On("erin", "All Matches"))
+            using (var app = AppSession.SignedIn("erin", "All Matches"))
                 Assert.Contains("== Singles Ladder Matches ==", app.Screen);
 
-            using (var app = On("iris", "All Matches"))
+            using (var app = AppSession.SignedIn("iris", "All Matches"))
                 Assert.Contains("== Club Ladder Matches ==", app.Screen);
         }
 
         [Fact]
         public void A_ladder_s_matches_show_date_winner_loser_and_result_and_an_empty_ladder_says_so()
         {
-            using (var app = On("ann", "All Matches"))
+            using (var app = AppSession.SignedIn("ann", "All Matches"))
             {
                 app.Tap("label \"Singles Ladder\"");
                 Assert.Contains("label \"Wed, Nov 25, 2026 6:00 PM\"", app.Screen);
@@ -109,7 +102,7 @@ namespace DaltaFen.Tests
         [Fact]
         public void My_results_show_win_or_loss_score_opponent_and_rank_arrow_and_an_empty_list_says_so()
         {
-            using (var app = On("ann", "My Results"))
+            using (var app = AppSession.SignedIn("ann", "My Results"))
             {
                 Assert.Contains("label \"Bob Stone\"", app.Screen);
                 Assert.Contains("label \"7-6 (7-5),4-6,5-7\"", app.Screen);
@@ -118,7 +111,7 @@ namespace DaltaFen.Tests
                 Assert.Equal(new[] { '\uf068', '\uf062', '\uf068' }, arrows);
             }
 
-            using (var app = On("erin", "My Results"))
+            using (var app = AppSession.SignedIn("erin", "My Results"))
                 Assert.Contains("label \"NO RECENT MATCHES\"", app.Screen);
         }
     }

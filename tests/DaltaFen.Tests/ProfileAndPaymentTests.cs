@@ -6,20 +6,7 @@ namespace DaltaFen.Tests
 {
     public class ProfileAndPaymentTests
     {
-        static AppSession OnProfile(string member = "ann")
-        {
-            var app = new AppSession(member, member + "-pass");
-            app.Tap("label \"My Profile\"");
-            return app;
-        }
-
-        /// <summary>Types into the entry under this caption.</summary>
-        static void Fill(AppSession app, string caption, string text)
-        {
-            var elements = app.Host.Elements.ToList();
-            var start = elements.FindIndex(e => e.Text == "label \"" + caption + "\"");
-            app.Do("type " + elements.Skip(start).First(e => e.Text.StartsWith("entry")).Number + " " + text);
-        }
+        static AppSession OnProfile() => AppSession.SignedIn("ann", "My Profile");
 
         static string Save(AppSession app)
         {
@@ -49,8 +36,8 @@ namespace DaltaFen.Tests
         {
             using (var app = OnProfile())
             {
-                Fill(app, "Email", "ann@new.test");
-                Fill(app, "Phone", "555-0199");
+                app.Fill("Email", "ann@new.test");
+                app.Fill("Phone", "555-0199");
                 app.Do("toggle " + app.Number("switch on"));
                 Assert.Equal("Changes Saved: Changes was successfully saved", Save(app));
 
@@ -94,16 +81,16 @@ namespace DaltaFen.Tests
         {
             using (var app = OnProfile())
             {
-                Fill(app, "Password", "new-secret");
-                Fill(app, "Confirm Password", "other");
+                app.Fill("Password", "new-secret");
+                app.Fill("Confirm Password", "other");
                 Assert.Equal("Validation Error: Password and Password Confirm does not match", Save(app));
-                Fill(app, "Confirm Password", "new-secret");
-                Fill(app, "Email", "");
+                app.Fill("Confirm Password", "new-secret");
+                app.Fill("Email", "");
                 Assert.Equal("Validation Error: Email is required field", Save(app));
-                Fill(app, "Email", "ann.lee@club.test");
-                Fill(app, "Username", "");
+                app.Fill("Email", "ann.lee@club.test");
+                app.Fill("Username", "");
                 Assert.Equal("Validation Error: Username is required field", Save(app));
-                Fill(app, "Username", "ann");
+                app.Fill("Username", "ann");
 
                 Assert.Equal("Changes Saved: Changes was successfully saved", Save(app));
                 Assert.Equal("new-secret", app.Data.Member(1).Password);
@@ -121,7 +108,7 @@ namespace DaltaFen.Tests
         {
             using (var app = OnProfile())
             {
-                Fill(app, "Username", "annie");
+                app.Fill("Username", "annie");
                 Save(app);
 
                 Assert.Contains("== Login ==", app.Screen);
@@ -134,9 +121,8 @@ namespace DaltaFen.Tests
         [Fact]
         public void Payments_list_the_member_s_transactions_and_view_receipt_opens_the_receipt()
         {
-            using (var app = new AppSession("ann", "ann-pass"))
+            using (var app = AppSession.SignedIn("ann", "Payments"))
             {
-                app.Tap("label \"Payments\"");
                 Assert.Contains("label \"Winter League\"", app.Screen);
                 Assert.Contains("label \"$25.00\"", app.Screen);
                 Assert.Contains("label \"-$25.00\"", app.Screen);
