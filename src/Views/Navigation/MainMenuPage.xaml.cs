@@ -1,9 +1,12 @@
+using DaltaFen.Views.Base;
 using DaltaFen.Views.Logins;
 using DaltaFen.Views.Navigation.ViewModels;
 using Xamarin.Forms;
 
 namespace DaltaFen.Views.Navigation
 {
+    public abstract class MainMenuPageXaml : ModelBoundContentPage<MainMenuPageViewModel> { }
+
     public partial class MainMenuPage : MainMenuPageXaml
     {
         private readonly INavigation _navigation;

@@ -138,6 +138,4 @@ namespace DaltaFen.Views.Navigation
             }
         }
     }
-
-    public abstract class MainMenuPageXaml : ModelBoundContentPage<MainMenuPageViewModel> { }
 }
