@@ -126,6 +126,10 @@ namespace DaltaFen.Tests
                 Assert.Equal("6-4,6-7 (5-7),7-6 (7-4)", match.Score);
                 Assert.Equal("PlayedThrough", match.Outcome);
                 Assert.Equal(new[] { 1, 2 }, new[] { app.Data.Team(2).Rank, app.Data.Team(1).Rank });
+
+                app.Do("back");
+                app.Tap("label \"My Results\"");
+                Assert.Contains("label \"6-4,6-7 (5-7),7-6 (7-4)\"", app.Screen);
             }
         }
 
