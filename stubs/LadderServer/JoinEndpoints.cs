@@ -59,7 +59,7 @@ public static class JoinEndpoints
             if (!ApproveCharges)
                 return ClubServer.Refused("Your card was declined.");
             if (profile == null && body.SaveForFuture)
-                member.PaymentProfiles.Add(new PaymentProfile { Id = data.Members.SelectMany(m => m.PaymentProfiles).Select(p => p.Id).DefaultIfEmpty(0).Max() + 1, Text = "Card saved " + DateTime.Today.ToString("yyyy-MM-dd") });
+                member.PaymentProfiles.Add(new PaymentProfile { Id = data.NextId(data.Members.SelectMany(m => m.PaymentProfiles), p => p.Id), Text = "Card saved " + DateTime.Today.ToString("yyyy-MM-dd") });
             data.Payments.Add(new Payment
             {
                 Id = data.NextId(data.Payments, p => p.Id),
