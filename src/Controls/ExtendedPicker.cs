@@ -51,7 +51,7 @@ namespace DaltaFen.Controls
                     return;
                 }
 
-                var selectedItem = ItemsSource.FirstOrDefault(c => c.Value == SelectedItem.Value);
+                var selectedItem = ItemsSource?.FirstOrDefault(c => c.Value == SelectedItem.Value);
 
                 if (selectedItem == null)
                 {
@@ -116,18 +116,27 @@ namespace DaltaFen.Controls
             var picker = (ExtendedPicker)bindable;
             picker.ItemsSource = (IList<SelectListItem>)newValue;
 
+            if (oldValue is INotifyCollectionChanged oldValueINotifyCollectionChanged)
+            {
+                oldValueINotifyCollectionChanged.CollectionChanged -= picker.OnItemsSourceCollectionChanged;
+            }
+
             if (newValue is INotifyCollectionChanged newValueINotifyCollectionChanged)
             {
                 // Any later add, remove or reset in the collection rebuilds the picker's Items.
-                newValueINotifyCollectionChanged.CollectionChanged += delegate { LoadItemsAndSetSelected(bindable); };
+                newValueINotifyCollectionChanged.CollectionChanged += picker.OnItemsSourceCollectionChanged;
             }
 
             LoadItemsAndSetSelected(bindable);
         }
 
+        private void OnItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => LoadItemsAndSetSelected(this);
+
         private static void LoadItemsAndSetSelected(BindableObject bindable)
         {
             var picker = (ExtendedPicker)bindable;
+            // Clearing the items nulls SelectedItem, so the selection is kept to be found again.
+            var selected = picker.SelectedItem;
 
             // Items are rebuilt from scratch on every source, display or collection change.
             picker.Items?.Clear();
@@ -164,9 +173,9 @@ namespace DaltaFen.Controls
                     picker.Items.Add(label);
                 }
 
-                if (picker.SelectedItem != null)
+                if (selected != null)
                 {
-                    if (picker.SelectedItem.Value == item.Value)
+                    if (selected.Value == item.Value)
                     {
                         picker.SelectedIndex = index;
                     }

@@ -41,6 +41,9 @@ namespace DaltaFen.Controls
         public NullableTimePicker()
         {
             Format = "hh:mm tt";
+            // Closing the picker fills NullableTime even when the picked time equals Time (midnight,
+            // or the time shown before the value was cleared), which raises no Time change.
+            Unfocused += (sender, e) => AssignValue();
         }
 
         public int FontSize
@@ -108,9 +111,9 @@ namespace DaltaFen.Controls
 
             if (BindingContext != null)
             {
-                // The format is captured only when a non-null context is set, so it depends on
-                // this running before the value is cleared.
-                _originalFormat = Format;
+                // The format is captured once, before the placeholder can replace it.
+                if (_originalFormat == null)
+                    _originalFormat = Format;
                 UpdateDate();
             }
         }

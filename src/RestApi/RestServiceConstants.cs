@@ -23,9 +23,10 @@ namespace DaltaFen.RestApi
                 public static string ServiceName = "accounts";
                 public static class Methods
                 {
-                    public static string Authentication(string username, string pass)
+                    // The user name and password go in the request's Basic authorization header.
+                    public static string Authentication()
                     {
-                        return Services.Accounts.ServiceName + "/authenticate?userName=" + WebUtility.UrlEncode(username) + "&password=" + WebUtility.UrlEncode(pass);
+                        return Services.Accounts.ServiceName + "/authenticate";
                     }
                     public static string ForgotPassword(string username)
                     {
@@ -240,8 +241,8 @@ namespace DaltaFen.RestApi
                             "{0}/SubmitScorecard?challengeId={1}&score={2}&matchOutcome={3}&winnerId={4}",
                             Services.Challenges.ServiceName,
                             challengeId,
-                            score,
-                            matchOutcome,
+                            WebUtility.UrlEncode(score),
+                            WebUtility.UrlEncode(matchOutcome),
                             winnerId
                         );
                     }

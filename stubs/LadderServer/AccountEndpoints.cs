@@ -5,9 +5,10 @@ public static class AccountEndpoints
 {
     public static void Map(RouteGroupBuilder api)
     {
-        api.MapGet("accounts/authenticate", (string userName, string password, ClubData data) =>
+        // The user name and password come in the Basic authorization header, never in the address.
+        api.MapGet("accounts/authenticate", (HttpContext context) =>
         {
-            var member = data.Members.FirstOrDefault(m => m.UserName == userName && m.Password == password);
+            var member = context.Member();
             if (member == null)
                 return Results.Json(new { IsSuccessStatusCode = false, IsActive = false, Message = "The user name or password is incorrect." }, ClubServer.Json);
             return Results.Json(new { IsSuccessStatusCode = true, IsActive = member.Active, Message = (string)null }, ClubServer.Json);

@@ -145,6 +145,8 @@ namespace DaltaFen.Tests
                 app.Tap("[PROPOSE MATCH]");
                 Assert.Equal("Time is required", app.Host.PendingAlert.Message);
                 app.Answer("Re-try");
+                app.Do("time " + app.Number("time ") + " 00:00");
+                Assert.DoesNotContain("(empty)", app.Screen);
                 app.Do("time " + app.Number("time ") + " 18:30");
 
                 app.Tap("tap area \"OPP #1\"");

@@ -64,9 +64,9 @@ namespace DaltaFen.Code.Extensions
             return false;
         }
 
-        public static string DisplayTime(this DateTime date)
+        public static string DisplayTime(this DateTime date, IFormatProvider culture = null)
         {
-            return date.ToString("h:mm tt");
+            return date.ToString("h:mm tt", culture);
         }
 
         public static string DisplayDateTime(this DateTime date)
@@ -184,11 +184,8 @@ namespace DaltaFen.Code.Extensions
 
         public static string DisplayTimes(this DateTime start, DateTime end, string uiCulture = null)
         {
-            if (!string.IsNullOrEmpty(uiCulture))
-            {
-                new CultureInfo(uiCulture);
-            }
-            return start.DisplayTime() + " — " + end.DisplayTime();
+            var culture = string.IsNullOrEmpty(uiCulture) ? null : new CultureInfo(uiCulture);
+            return start.DisplayTime(culture) + " — " + end.DisplayTime(culture);
         }
 
         public static string DisplayOnlyDate(this DateTime val)

@@ -64,7 +64,9 @@ namespace DaltaFen.RestApi.RestService
             try
             {
                 var client = GetHttpClient(userCredentials: false);
-                var response = await client.GetAsync(RestServiceConstants.Services.Accounts.Methods.Authentication(userName, password));
+                var credentials = Convert.ToBase64String(Encoding.UTF8.GetBytes(string.Format("{0}:{1}", userName, password)));
+                client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", credentials);
+                var response = await client.GetAsync(RestServiceConstants.Services.Accounts.Methods.Authentication());
 
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
@@ -992,7 +994,7 @@ namespace DaltaFen.RestApi.RestService
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is UnauthorizedRequestException))
             {
             }
 

@@ -33,9 +33,9 @@ namespace DaltaFen.Views.Base
         {
             var YesNoDialog = new YesNoDialog(title, yesnoQuestion, yesBtnText, noBtnText);
             var popup = new InputAlertDialogBase<bool>(YesNoDialog);
-            // SetResult can complete the task only once.
-            YesNoDialog.YesButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.SetResult(true);
-            YesNoDialog.NoButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.SetResult(false);
+            // The first answer completes the task; a later tap on either button is ignored.
+            YesNoDialog.YesButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.TrySetResult(true);
+            YesNoDialog.NoButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.TrySetResult(false);
             await PopupNavigation.PushAsync(popup, true);
             bool resultPopup = await popup.PageClosedTask;
             await PopupNavigation.PopAsync();
@@ -46,7 +46,7 @@ namespace DaltaFen.Views.Base
         {
             var alert = new DisplayAlertView(title, content, btnText);
             var popup = new InputAlertDialogBase<bool>(alert);
-            alert.YesButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.SetResult(true);
+            alert.YesButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.TrySetResult(true);
             await PopupNavigation.PushAsync(popup, true);
             var simplePopup = await popup.PageClosedTask;
             await PopupNavigation.PopAsync();
@@ -77,7 +77,7 @@ namespace DaltaFen.Views.Base
                 if (!(isReasonRequired && String.IsNullOrEmpty(((YesNoDialogWithReasonView)sender).TextInputResult)))
                 {
                     ((YesNoDialogWithReasonView)sender).IsValidationLabelVisible = false;
-                    popup.PageClosedTaskCompletionSource.SetResult(new Tuple<bool, string>(true, ((YesNoDialogWithReasonView)sender).TextInputResult));
+                    popup.PageClosedTaskCompletionSource.TrySetResult(new Tuple<bool, string>(true, ((YesNoDialogWithReasonView)sender).TextInputResult));
                 }
                 else
                 {
@@ -85,7 +85,7 @@ namespace DaltaFen.Views.Base
                 }
             };
             // Cancel ignores any typed text.
-            alert.CancelButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.SetResult(new Tuple<bool, string>(false, String.Empty));
+            alert.CancelButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.TrySetResult(new Tuple<bool, string>(false, String.Empty));
             await PopupNavigation.PushAsync(popup,true);
 
             var textInputPopup = await popup.PageClosedTask;

@@ -36,8 +36,8 @@ namespace DaltaFen.Views.Base
             var popup = new InputAlertDialogBase<bool>(YesNoDialog);
             // The popup stays open until a button handler completes the task source; that result
             // is what gets returned.
-            YesNoDialog.YesButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.SetResult(true);
-            YesNoDialog.NoButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.SetResult(false);            
+            YesNoDialog.YesButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.TrySetResult(true);
+            YesNoDialog.NoButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.TrySetResult(false);            
             await PopupNavigation.PushAsync(popup);
 
             var result = await popup.PageClosedTask;
@@ -52,7 +52,7 @@ namespace DaltaFen.Views.Base
         {
             var loadingDialog = new DisplayAlertView(title, content, btnText);
             var popup = new InputAlertDialogBase<bool>(loadingDialog);
-            loadingDialog.YesButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.SetResult(true);            
+            loadingDialog.YesButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.TrySetResult(true);            
             await PopupNavigation.PushAsync(popup);
 
             var result = await popup.PageClosedTask;
@@ -88,7 +88,7 @@ namespace DaltaFen.Views.Base
                 {
                     //success case
                     ((YesNoDialogWithReasonView)sender).IsValidationLabelVisible = false;
-                    popup.PageClosedTaskCompletionSource.SetResult(new Tuple<bool, string>(true, ((YesNoDialogWithReasonView)sender).TextInputResult));                    
+                    popup.PageClosedTaskCompletionSource.TrySetResult(new Tuple<bool, string>(true, ((YesNoDialogWithReasonView)sender).TextInputResult));                    
                 }
                 else
                 {
@@ -97,7 +97,7 @@ namespace DaltaFen.Views.Base
                 }
             };
             // Cancel always yields false with an empty reason, whatever was typed.
-            YesNoDialog.CancelButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.SetResult(new Tuple<bool, string>(false,string.Empty));
+            YesNoDialog.CancelButtonEventHandler += (sender, obj) => popup.PageClosedTaskCompletionSource.TrySetResult(new Tuple<bool, string>(false,string.Empty));
             await PopupNavigation.PushAsync(popup);
 
             var result = await popup.PageClosedTask;
