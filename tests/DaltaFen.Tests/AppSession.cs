@@ -92,6 +92,9 @@ namespace DaltaFen.Tests
             Host.Elements.FirstOrDefault(e => e.Text.Contains(text))?.Number
             ?? throw new InvalidOperationException("no element \"" + text + "\" on\n" + Screen);
 
+        /// <summary>Stops the server, as when the network drops; off the main thread, which it must not wait for.</summary>
+        public void StopServer() => System.Threading.Tasks.Task.Run(() => server.StopAsync()).GetAwaiter().GetResult();
+
         public string SignIn(string userName, string password)
         {
             Type("entry \"Username\"", userName);

@@ -23,6 +23,13 @@ namespace DaltaFen.Tests
                 app.Tap("label \"Open Proposals\"");
                 Assert.Contains("label \"No Open Match Proposals\"", app.Screen);
             }
+
+            using (var app = new AppSession("ann", "ann-pass"))
+            {
+                app.StopServer();
+                app.Tap("label \"Open Proposals\"");
+                Assert.Equal("Unexpected Error, please try again", app.Host.PendingAlert.Message);
+            }
         }
 
         [Fact]
@@ -62,6 +69,16 @@ namespace DaltaFen.Tests
 
                 Assert.Equal(1, app.Data.Challenges.Single(c => c.Id == 108).PartnerId);
             }
+
+            using (var app = AppSession.SignedIn("ann", "Open Proposals"))
+            {
+                app.Tap("button [VIEW SPOTS]");
+                app.StopServer();
+                app.Tap("button [ACCEPT SPOT]");
+                app.Answer("yes");
+                Assert.Equal("Unexpected Error, please try again", app.Host.PendingAlert.Message);
+                Assert.DoesNotContain("Accepting Match Proposal", app.Screen);
+            }
         }
 
         [Fact]
@@ -80,6 +97,14 @@ namespace DaltaFen.Tests
 
             using (var app = AppSession.SignedIn("iris", "All Matches"))
                 Assert.Contains("== Club Ladder Matches ==", app.Screen);
+
+            using (var app = new AppSession("ann", "ann-pass"))
+            {
+                app.StopServer();
+                app.Tap("label \"All Matches\"");
+                Assert.Equal("Unexpected Error, please try again", app.Host.PendingAlert.Message);
+                Assert.DoesNotContain("CRASH", app.Screen);
+            }
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DaltaFen.Code.Exceptions;
 using DaltaFen.Views.AllMatches.AllLadderMatches;
 using DaltaFen.Views.AllMatches.ViewModels;
 using Xamarin.Forms;
@@ -27,35 +28,44 @@ namespace DaltaFen.Views.AllMatches
             ViewModel.LoadMatchesCommand.Execute(null);
             vm = ViewModel;
 
-            IList<AllMatchesDto> allMatches = await App.ApiManager.GetAllMatches();
-
-            // Each appearance replaces the whole collection with a fresh API result.
-            vm.AllMatchesList = new System.Collections.ObjectModel.ObservableCollection<AllMatchesDto>(allMatches);
-            if (vm.AllMatchesList.Count == 1)
+            try
             {
-                var firstMatch = vm.AllMatchesList.FirstOrDefault();
-                // With exactly one ladder this page takes itself off the stack before pushing the
-                // ladder's match list, so Back skips the one-row list.
-                var lastPage = Navigation.NavigationStack.LastOrDefault();
-                Navigation.RemovePage(lastPage);
-                var allLadderMatchesPage = new AllLadderMatchesPage
-                {
-                    Title = firstMatch.LadderName + " Matches"
-                };
+                IList<AllMatchesDto> allMatches = await App.ApiManager.GetAllMatches();
 
-                var viewModel = new AllLadderMatchesViewModel
+                // Each appearance replaces the whole collection with a fresh API result.
+                vm.AllMatchesList = new System.Collections.ObjectModel.ObservableCollection<AllMatchesDto>(allMatches);
+                if (vm.AllMatchesList.Count == 1)
                 {
-                    Title = allLadderMatchesPage.Title,
-                    LadderId = firstMatch.LadderId,
-                    Navigation = this.Navigation
-                };
+                    var firstMatch = vm.AllMatchesList.FirstOrDefault();
+                    // With exactly one ladder this page takes itself off the stack before pushing the
+                    // ladder's match list, so Back skips the one-row list.
+                    var lastPage = Navigation.NavigationStack.LastOrDefault();
+                    Navigation.RemovePage(lastPage);
+                    var allLadderMatchesPage = new AllLadderMatchesPage
+                    {
+                        Title = firstMatch.LadderName + " Matches"
+                    };
 
-                allLadderMatchesPage.BindingContext = viewModel;
-                await Navigation.PushAsync(allLadderMatchesPage);
+                    var viewModel = new AllLadderMatchesViewModel
+                    {
+                        Title = allLadderMatchesPage.Title,
+                        LadderId = firstMatch.LadderId,
+                        Navigation = this.Navigation
+                    };
+
+                    allLadderMatchesPage.BindingContext = viewModel;
+                    await Navigation.PushAsync(allLadderMatchesPage);
+                }
+                // Set after the await, so the spinner stays and the list stays hidden until data
+                // arrives. A zero-ladder result still ends here and shows an empty list.
+                vm.IsDataLoaded = true;
             }
-            // Set after the await, so the spinner stays and the list stays hidden until data
-            // arrives. A zero-ladder result still ends here and shows an empty list.
-            vm.IsDataLoaded = true;
+            catch (Exception ex)
+            {
+                // A refused login is handled by LoadMatchesCommand, which signs the member out.
+                if (!(ex is UnauthorizedRequestException))
+                    await DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
+            }
         }
 
         private async void MatchList_OnItemSelected(object sender, SelectedItemChangedEventArgs e)

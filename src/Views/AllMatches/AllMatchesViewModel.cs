@@ -58,6 +58,7 @@ namespace DaltaFen.Views.AllMatches
 				AllMatchesList = new ObservableCollection<AllMatchesDto>(response);
 				// Set after the list is replaced, so an empty response flags the empty state.
 				IsEmptyList = !AllMatchesList.Any();
+				IsDataLoaded = true;
 			}
 			catch (Exception ex)
 			{

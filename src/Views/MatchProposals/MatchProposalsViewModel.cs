@@ -107,7 +107,7 @@ namespace DaltaFen.Views.MatchProposals
             catch (Exception ex)
             {
                 // Matches the exact type only, so a subclass falls through. Any other exception
-                // leaves the current list and flags as they were.
+                // leaves the current list and flags as they were, and is told to the member.
                 if (ex.GetType() == typeof(UnauthorizedRequestException))
                 {
                     if (this.storeService == null)
@@ -115,6 +115,10 @@ namespace DaltaFen.Views.MatchProposals
                     this.storeService.DeleteCredentials();
                     // The login page is shown modally and is given the exception's message.
                     await this.Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
+                }
+                else
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
                 }
             }
 

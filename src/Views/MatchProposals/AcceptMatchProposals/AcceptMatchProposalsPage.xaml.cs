@@ -35,12 +35,12 @@ namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
         /// </summary>
         private async void PartnerNameTapped(object sender, EventArgs e)
         {
+            DisplayLoadingView displayLoadingView = null;
             try
             {
                 // Nothing happens unless this flag on vm.Data is true at the moment of the tap.
                 if (vm.Data.IsPartnerButtonVisible)
                 {
-                    DisplayLoadingView displayLoadingView = null;
                     var ansFirst = await DisplayAlert(string.Empty, "You are sure you wish to accept this spot in this doubles match and can play at the proposed time?", "Yes", "No");
                     if (ansFirst)
                     {
@@ -86,16 +86,21 @@ namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
             }
             catch (Exception ex)
             {
+                // The loading popup is closed and the player told, so the page does not look stuck.
+                if (displayLoadingView != null)
+                    await displayLoadingView.InvokeClose();
+                this.ViewModel.IsBusy = false;
+                await DisplayAlert("Validation Error", "Unexpected Error, please try again", "Re-try");
             }
         }
         private async void OppNameTapped(object sender, EventArgs e)
         {
+            DisplayLoadingView displayLoadingView = null;
             try
             {
                 // The opponent spot is sent only while this flag on vm.Data is true.
                 if (vm.Data.IsOppButtonVisible)
                 {
-                    DisplayLoadingView displayLoadingView = null;
                     var ansFirst = await DisplayAlert(string.Empty, "You are sure you wish to accept this spot in this doubles match and can play at the proposed time?", "Yes", "No");
                     if (ansFirst)
                     {
@@ -128,17 +133,22 @@ namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
             }
             catch (Exception ex)
             {
+                // The loading popup is closed and the player told, so the page does not look stuck.
+                if (displayLoadingView != null)
+                    await displayLoadingView.InvokeClose();
+                this.ViewModel.IsBusy = false;
+                await DisplayAlert("Validation Error", "Unexpected Error, please try again", "Re-try");
             }
 
         }
         private async void OppPartnerNameTapped(object sender, EventArgs e)
         {
+            DisplayLoadingView displayLoadingView = null;
             try
             {
                 // The opponent partner spot is sent only while this flag on vm.Data is true.
                 if (vm.Data.IsOppPartnerVisible)
                 {
-                    DisplayLoadingView displayLoadingView = null;
                     var ansFirst = await DisplayAlert(string.Empty, "You are sure you wish to accept this spot in this doubles match and can play at the proposed time?", "Yes", "No");
                     if (ansFirst)
                     {
@@ -171,6 +181,11 @@ namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
             }
             catch (Exception ex)
             {
+                // The loading popup is closed and the player told, so the page does not look stuck.
+                if (displayLoadingView != null)
+                    await displayLoadingView.InvokeClose();
+                this.ViewModel.IsBusy = false;
+                await DisplayAlert("Validation Error", "Unexpected Error, please try again", "Re-try");
             }
 
         }
