@@ -42,8 +42,8 @@ namespace DaltaFen.Views.AllPayments
             }
             catch (Exception ex)
             {
-                // Exact type match, so subclasses are not handled here; any other failure leaves
-                // Data and IsDataLoaded unchanged.
+                // Exact type match, so subclasses are not handled here; any other failure is shown
+                // as an error and leaves Data and IsDataLoaded unchanged.
                 if (ex.GetType() == typeof(UnauthorizedRequestException))
                 {
                     // Resolved again in case no service was registered when the constructor ran.
@@ -53,6 +53,10 @@ namespace DaltaFen.Views.AllPayments
                     // session is not reused.
                     storeService.DeleteCredentials();
                     await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
+                }
+                else
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
                 }
             }
             LoadCommand.ChangeCanExecute();

@@ -32,7 +32,7 @@ namespace DaltaFen.Views.JoinLadder
 
         /// <summary>
         /// Runs each time the page shows, including on return from payment or partner selection, so
-        /// the list is reloaded. Load errors are swallowed.
+        /// the list is reloaded. Load errors are shown by the view model.
         /// </summary>
         protected override async void OnAppearing()
         {

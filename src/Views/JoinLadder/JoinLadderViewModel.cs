@@ -83,7 +83,7 @@ namespace DaltaFen.Views.JoinLadder
 			catch (Exception ex)
 			{
 				// Only an exact UnauthorizedRequestException clears the saved credentials and
-				// opens sign-in. Subclasses and every other failure are swallowed, leaving
+				// opens sign-in. Subclasses and every other failure are shown as an error, leaving
 				// IsDataLoaded unchanged.
 				if(ex.GetType() == typeof(UnauthorizedRequestException))
 				{
@@ -93,6 +93,10 @@ namespace DaltaFen.Views.JoinLadder
 					
 					storeService.DeleteCredentials();
 					await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
+				}
+				else
+				{
+					await Application.Current.MainPage.DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
 				}
 			}
 			

@@ -78,7 +78,7 @@ namespace DaltaFen.Views.MyCurrentLadder
 
         /// <summary>
         /// async void, so callers cannot await this load or catch from it. Any failure other than
-        /// an expired session is swallowed, leaving the previous list and IsDataLoaded unchanged.
+        /// an expired session is shown as an error, leaving the previous list and IsDataLoaded unchanged.
         /// </summary>
         async void ExecuteLoadEventsCommand()
         {
@@ -94,7 +94,7 @@ namespace DaltaFen.Views.MyCurrentLadder
             }
             catch (Exception ex)
             {
-                // Exact type match: a subclass of UnauthorizedRequestException takes the silent
+                // Exact type match: a subclass of UnauthorizedRequestException takes the error
                 // path instead.
                 if (ex.GetType() == typeof(UnauthorizedRequestException))
                 {
@@ -106,6 +106,10 @@ namespace DaltaFen.Views.MyCurrentLadder
                     // exception message is shown there.
                     storeService.DeleteCredentials();
                     await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
+                }
+                else
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
                 }
             }
             LoadMyCurrentLadderCommand.ChangeCanExecute();

@@ -92,7 +92,7 @@ namespace DaltaFen.Views.MyRecentMatches
             catch (Exception ex)
             {
                 // Exact type match: subclasses of UnauthorizedRequestException and every other
-                // failure are swallowed, leaving the previous list and IsDataLoaded unchanged.
+                // failure are shown as an error, leaving the previous list and IsDataLoaded unchanged.
                 if (ex.GetType() == typeof(UnauthorizedRequestException))
                 {
                     // Re-resolve the service in case it was not registered when the constructor
@@ -105,6 +105,10 @@ namespace DaltaFen.Views.MyRecentMatches
                     // The login page receives the exception's message.
                     await this.Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
 
+                }
+                else
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
                 }
             }
             LoadMyRecentMatchesCommand.ChangeCanExecute();

@@ -268,7 +268,8 @@ namespace DaltaFen.Views.Navigation
             {
                 if (vm != null)
                 {
-                    for (int i = 0; i < vm.Navigation.NavigationStack.Count; i++)
+                    // From the top down, so a removal does not shift a page not yet looked at.
+                    for (int i = vm.Navigation.NavigationStack.Count - 1; i >= 0; i--)
                     {
                         var page = vm.Navigation.NavigationStack[i];
                         if (page != null)

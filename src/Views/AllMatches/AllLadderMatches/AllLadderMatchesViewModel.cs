@@ -85,7 +85,7 @@ namespace DaltaFen.Views.AllMatches.AllLadderMatches
             catch (Exception ex)
             {
                 // Exact type match, so a subclass of UnauthorizedRequestException falls through
-                // and is ignored.
+                // and is shown as an error like any other failure.
                 if (ex.GetType() == typeof(DaltaFen.Code.Exceptions.UnauthorizedRequestException))
                 {
                     // Resolves the service again in case the constructor got null from
@@ -93,6 +93,10 @@ namespace DaltaFen.Views.AllMatches.AllLadderMatches
                     if (storeService == null) storeService = DependencyService.Get<ICredentialsService>();
                     storeService.DeleteCredentials();
                     await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(ex.Message)));
+                }
+                else
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
                 }
             }
             // Runs after both the success path and the caught failure.

@@ -80,7 +80,7 @@ namespace DaltaFen.Views.JoinLadder.ViewRules
             catch (Exception exception)
             {
                 // Only the exact UnauthorizedRequestException type, not subclasses, returns the
-                // player to sign-in. Every other failure is swallowed and IsDataLoaded stays
+                // player to sign-in. Every other failure is shown as an error and IsDataLoaded stays
                 // false.
                 if (exception.GetType() == typeof(UnauthorizedRequestException))
                 {
@@ -94,6 +94,10 @@ namespace DaltaFen.Views.JoinLadder.ViewRules
                     // exception message.
                     storeService.DeleteCredentials();
                     await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(exception.Message)));
+                }
+                else
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
                 }
             }
             LoadCommand.ChangeCanExecute();

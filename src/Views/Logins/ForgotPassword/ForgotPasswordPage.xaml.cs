@@ -75,6 +75,7 @@ namespace DaltaFen.Views.Logins.ForgotPassword
             catch (Exception)
             {
                 ViewModel.IsBusy = false;
+                await DisplayAlert("Error", "Unexpected Error, please try again", "OK");
             }
         }
 

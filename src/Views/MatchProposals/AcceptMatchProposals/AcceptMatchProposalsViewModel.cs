@@ -131,7 +131,7 @@ namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
             catch (Exception e)
             {
                 // Exact type match: subclasses are not handled here. Every other exception is
-                // swallowed, leaving IsDataLoaded unchanged.
+                // shown as an error, leaving IsDataLoaded unchanged.
                 if (e.GetType() == typeof(UnauthorizedRequestException))
                 {
                     // The constructor's lookup may have returned null.
@@ -140,6 +140,10 @@ namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
                     storeService.DeleteCredentials();
 
                     await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(e.Message)));
+                }
+                else
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
                 }
             }
             LoadCommand.ChangeCanExecute();

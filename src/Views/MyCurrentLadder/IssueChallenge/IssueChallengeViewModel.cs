@@ -131,6 +131,7 @@ namespace DaltaFen.Views.MyCurrentLadder.IssueChallenge
             }
             catch (Exception)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
             }
 
             // Reached after success and after either caught exception.

@@ -80,7 +80,7 @@ namespace DaltaFen.Views.MyCurrentLadder.LadderDetails
             catch (Exception e)
             {
                 // Exact type match: subclasses of UnauthorizedRequestException fall through and
-                // are silently ignored like any other error.
+                // are shown as an error like any other failure.
                 if (e.GetType() == typeof(UnauthorizedRequestException))
                 {
                     // Resolved again in case no credentials service was registered when the
@@ -89,6 +89,10 @@ namespace DaltaFen.Views.MyCurrentLadder.LadderDetails
                         storeService = DependencyService.Get<ICredentialsService>();
                     storeService.DeleteCredentials();
                     await Navigation.PushModalAsync(DaltaFen.Helpers.NavigationPageHelper.Create(new LoginPage(e.Message)));
+                }
+                else
+                {
+                    await Application.Current.MainPage.DisplayAlert("Error", "Unexpected Error, please try again", "Re-try");
                 }
             }
             finally
