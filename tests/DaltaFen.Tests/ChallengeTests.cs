@@ -131,6 +131,13 @@ namespace DaltaFen.Tests
                 app.Tap("label \"My Results\"");
                 Assert.Contains("label \"6-4,6-7 (5-7),7-6 (7-4)\"", app.Screen);
             }
+
+            using (var app = OnMyChallenges("ann"))
+            {
+                app.StopServer();
+                app.TapInRow("Bob Stone", "REPORT SCORE");
+                Assert.Equal("Unexpected Error, please try again", app.Host.PendingAlert.Message);
+            }
         }
 
         [Fact]

@@ -33,6 +33,14 @@ namespace DaltaFen.Tests
                 Assert.Contains("== Doubles Ladder Details ==", app.Screen);
                 Assert.Contains("label \"club.office@club.test\" (tap)", app.Screen);
             }
+
+            using (var app = OnMyLadders("ann"))
+            {
+                app.StopServer();
+                app.Tap("label \"Doubles Ladder\"");
+                Assert.Equal("Unexpected Error, please try again", app.Host.PendingAlert.Message);
+                Assert.DoesNotContain("CRASH", app.Screen);
+            }
         }
 
         [Fact]
@@ -168,6 +176,27 @@ namespace DaltaFen.Tests
                 Assert.Equal("Riverside Club", proposal.LocationName);
                 Assert.Equal(8, proposal.OpponentId);
                 Assert.True(proposal.ShowEmail);
+            }
+
+            using (var app = OnMyLadders("ann"))
+            {
+                app.Tap("[PROPOSE MATCH]");
+                app.Do("date " + app.Number("date ") + " 2027-01-09");
+                app.Do("time " + app.Number("time ") + " 18:30");
+                app.StopServer();
+                app.Tap("[PROPOSE MATCH]");
+                app.Answer("yes");
+                Assert.Equal("Unexpected Error, please try again", app.Host.PendingAlert.Message);
+                Assert.DoesNotContain("Please wait", app.Screen);
+                app.Answer("Re-try");
+                app.Tap("[PROPOSE MATCH]");
+                Assert.NotNull(app.Host.PendingAlert);
+                app.Answer("no");
+
+                app.Do("back");
+                app.Tap("[PROPOSE MATCH]");
+                Assert.Equal("Unexpected Error, please try again", app.Host.PendingAlert.Message);
+                Assert.DoesNotContain("CRASH", app.Screen);
             }
         }
     }

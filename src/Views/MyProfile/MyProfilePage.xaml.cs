@@ -75,7 +75,7 @@ namespace DaltaFen.Views.MyProfile
             }
             catch (Exception e)
             {
-                
+                await DisplayAlert("Validation Error", "Unexpected error", "Ok");
             }
 
             base.OnAppearing();

@@ -64,17 +64,17 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
 
                 var col2 = new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) };
 
-                var col3 = new ColumnDefinition() { Width = new GridLength(2, GridUnitType.Absolute) };
+                var col3 = new ColumnDefinition() { Width = new GridLength(2, GridUnitType.Star) };
 
                 var col4 = new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) };
 
-                var col5 = new ColumnDefinition() { Width = new GridLength(2, GridUnitType.Absolute) };
+                var col5 = new ColumnDefinition() { Width = new GridLength(2, GridUnitType.Star) };
 
-                var col6 = new ColumnDefinition() { Width = new GridLength(2, GridUnitType.Absolute) };
+                var col6 = new ColumnDefinition() { Width = new GridLength(2, GridUnitType.Star) };
 
                 var col7 = new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) };
 
-                var col8 = new ColumnDefinition() { Width = new GridLength(2, GridUnitType.Absolute) };
+                var col8 = new ColumnDefinition() { Width = new GridLength(2, GridUnitType.Star) };
 
                 grid.ColumnDefinitions.Add(col1);
                 grid.ColumnDefinitions.Add(col2);

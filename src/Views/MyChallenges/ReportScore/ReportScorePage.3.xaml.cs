@@ -90,6 +90,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
             }
             catch (Exception)
             {
+                await DisplayAlert("Validation Error", "Unexpected Error, please try again", "Re-try");
             }
         }
 

@@ -70,9 +70,10 @@ namespace DaltaFen.Views.MyCurrentLadder.IssueChallenge
 
                     displayLoading = await DisplayLoading("Issue Challenge", "Please wait while changes are being saved", "Ok");
                 
-                    GenericApiModel vmResponse = new GenericApiModel();
+                    GenericApiModel vmResponse = null;
 
-                    // A request is sent only when the opponent id holds a nonzero value. A null
+                    // A request is sent only when the opponent id holds a nonzero value; without
+                    // one, the null response gives the generic error. A null
                     // LadderId or TeamId makes its cast throw, and the catch then shows the
                     // generic error.
                     if (myChallenge.TeamOpponentId != null && myChallenge.TeamOpponentId != 0)
@@ -160,6 +161,8 @@ namespace DaltaFen.Views.MyCurrentLadder.IssueChallenge
                     }
                     else
                     {
+                        if (displayLoading != null)
+                            await displayLoading.InvokeClose();
                         ViewModel.IsBusy = false;
                         await DisplayAlert("Validation Error", "Unexpected Error, please try again", "Re-try");
                         return;

@@ -45,14 +45,21 @@ namespace DaltaFen.Views.MyCurrentLadder.LadderDetails
             //Remember ViewModel
             vm = ViewModel;
 
-            //Load Ladder Details
-            vm.Data = await App.ApiManager.GetLadderDetails(ViewModel.LadderId);
+            try
+            {
+                //Load Ladder Details
+                vm.Data = await App.ApiManager.GetLadderDetails(ViewModel.LadderId);
 
-            //Refresh Admin Container
-            RefreshAdminEmailsContainer();
+                //Refresh Admin Container
+                RefreshAdminEmailsContainer();
 
-            //flag that data has been loaded
-            vm.IsDataLoaded = true;
+                //flag that data has been loaded
+                vm.IsDataLoaded = true;
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("Validation Error", "Unexpected Error, please try again", "Re-try");
+            }
         }
 
         /// <summary>

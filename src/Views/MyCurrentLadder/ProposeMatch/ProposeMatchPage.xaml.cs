@@ -34,57 +34,64 @@ namespace DaltaFen.Views.MyCurrentLadder.ProposeMatch
         {
             base.OnAppearing();
             vm = ViewModel;
-            // Data is loaded on the first appearance only, so a return from a selection page keeps
-            // what the user entered in the form (other location, show-my-email).
-            vm.Data = vm.Data ?? await App.ApiManager.GetProposeMatchModel(vm.LadderId);
-            // Each Value must be a numeric string, because Convert.ToInt32 throws on anything
-            // else. A null Value becomes 0.
-            vm.Data.CustomList = vm.Data.LocationsSelectListItem.Select(x => new VmCustomSelectListItem { Id = Convert.ToInt32(x.Value), Label = x.Text }).ToList();
-            vm.Data.IsLocationVisible = vm.Data.LocationsSelectListItem.Any();
-            // OR is shown only when the user has both options: a listed location and an other
-            // location.
-            vm.Data.IsOrLabelVisible = vm.Data.AllowPreferredLocation && vm.Data.IsLocationVisible;
-
-            // The only listed location is preselected. With none or several, the user has to pick
-            // one by tapping.
-            if (vm.Data.CustomList.Count == 1)
+            try
             {
-                vm.LocationName = vm.Data.CustomList[0].Label;
-                vm.LocationId = vm.Data.CustomList[0].Id;
-            }
+                // Data is loaded on the first appearance only, so a return from a selection page keeps
+                // what the user entered in the form (other location, show-my-email).
+                vm.Data = vm.Data ?? await App.ApiManager.GetProposeMatchModel(vm.LadderId);
+                // Each Value must be a numeric string, because Convert.ToInt32 throws on anything
+                // else. A null Value becomes 0.
+                vm.Data.CustomList = vm.Data.LocationsSelectListItem.Select(x => new VmCustomSelectListItem { Id = Convert.ToInt32(x.Value), Label = x.Text }).ToList();
+                vm.Data.IsLocationVisible = vm.Data.LocationsSelectListItem.Any();
+                // OR is shown only when the user has both options: a listed location and an other
+                // location.
+                vm.Data.IsOrLabelVisible = vm.Data.AllowPreferredLocation && vm.Data.IsLocationVisible;
 
-            if (vm.Data.IsIndividualLadder)
+                // The only listed location is preselected. With none or several, the user has to pick
+                // one by tapping.
+                if (vm.Data.CustomList.Count == 1)
+                {
+                    vm.LocationName = vm.Data.CustomList[0].Label;
+                    vm.LocationId = vm.Data.CustomList[0].Id;
+                }
+
+                if (vm.Data.IsIndividualLadder)
+                {
+                    vm.PlayerCustomList = vm.Data.Players.Select(x => new VmCustomSelectListItem { Id = Convert.ToInt32(x.Value), Label = x.Text }).ToList();
+
+                    // Names are looked up from the saved ids against the freshly loaded players. An id
+                    // that no longer matches leaves the previous name unchanged.
+                    if (vm.PartnerId != null)
+                    {
+                        var partner = vm.PlayerCustomList.FirstOrDefault(c => c.Id == vm.PartnerId);
+                        if (partner != null)
+                        {
+                            vm.PartnerName = partner.Label;
+                        }
+                    }
+                    if (vm.OpponentId != null)
+                    {
+                        var opp = vm.PlayerCustomList.FirstOrDefault(c => c.Id == vm.OpponentId);
+                        if (opp != null)
+                        {
+                            vm.OppName = opp.Label;
+                        }
+                    }
+                    if (vm.OppPartnerId != null)
+                    {
+                        var oppartner = vm.PlayerCustomList.FirstOrDefault(c => c.Id == vm.OppPartnerId);
+                        if (oppartner != null)
+                        {
+                            vm.OppPartnerName = oppartner.Label;
+                        }
+                    }
+                }
+                vm.IsDataLoaded = true;
+            }
+            catch (Exception)
             {
-                vm.PlayerCustomList = vm.Data.Players.Select(x => new VmCustomSelectListItem { Id = Convert.ToInt32(x.Value), Label = x.Text }).ToList();
-
-                // Names are looked up from the saved ids against the freshly loaded players. An id
-                // that no longer matches leaves the previous name unchanged.
-                if (vm.PartnerId != null)
-                {
-                    var partner = vm.PlayerCustomList.FirstOrDefault(c => c.Id == vm.PartnerId);
-                    if (partner != null)
-                    {
-                        vm.PartnerName = partner.Label;
-                    }
-                }
-                if (vm.OpponentId != null)
-                {
-                    var opp = vm.PlayerCustomList.FirstOrDefault(c => c.Id == vm.OpponentId);
-                    if (opp != null)
-                    {
-                        vm.OppName = opp.Label;
-                    }
-                }
-                if (vm.OppPartnerId != null)
-                {
-                    var oppartner = vm.PlayerCustomList.FirstOrDefault(c => c.Id == vm.OppPartnerId);
-                    if (oppartner != null)
-                    {
-                        vm.OppPartnerName = oppartner.Label;
-                    }
-                }
+                await DisplayAlert("Validation Error", "Unexpected Error, please try again", "Re-try");
             }
-            vm.IsDataLoaded = true;
         }
 
         private async void LocationTapped(object sender, EventArgs e)
@@ -119,6 +126,7 @@ namespace DaltaFen.Views.MyCurrentLadder.ProposeMatch
 
         private async void ProposeMatchBtn_OnClicked(object sender, EventArgs e)
         {
+            DisplayLoadingView loading = null;
             try
             {
                 // IsBusy blocks a second tap while a proposal is in progress. Each early return
@@ -176,7 +184,7 @@ namespace DaltaFen.Views.MyCurrentLadder.ProposeMatch
 
                 if (displayAlert)
                 {
-                    var loading = await DisplayLoading("Propose Match", "Please wait while changes are being saved", "Ok");
+                    loading = await DisplayLoading("Propose Match", "Please wait while changes are being saved", "Ok");
                     GenericApiModel result = await ViewModel.ProposeMatch(vm.Data);
                     // DisplayLoading may return null, in which case there is nothing to close.
                     if (loading != null)
@@ -206,6 +214,11 @@ namespace DaltaFen.Views.MyCurrentLadder.ProposeMatch
             }
             catch (Exception exc)
             {
+                // The loading popup is closed and the button freed, so the form can be sent again.
+                if (loading != null)
+                    await loading.InvokeClose();
+                ViewModel.IsBusy = false;
+                await DisplayAlert("Validation Error", "Unexpected Error, please try again", "Re-try");
             }
         }
 
