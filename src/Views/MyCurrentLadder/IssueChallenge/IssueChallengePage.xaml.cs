@@ -73,9 +73,8 @@ namespace DaltaFen.Views.MyCurrentLadder.IssueChallenge
                     GenericApiModel vmResponse = null;
 
                     // A request is sent only when the opponent id holds a nonzero value; without
-                    // one, the null response gives the generic error. A null
-                    // LadderId or TeamId makes its cast throw, and the catch then shows the
-                    // generic error.
+                    // one, the null response gives the generic error. A null LadderId or TeamId
+                    // makes its cast throw, and the catch then shows the generic error.
                     if (myChallenge.TeamOpponentId != null && myChallenge.TeamOpponentId != 0)
                     {
                         //direct challenge
