@@ -102,7 +102,7 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var response = await client.PostAsync(RestServiceConstants.Services.Accounts.Methods.ForgotPassword(username), null);
 
-            if ((HttpStatusCode)response.StatusCode == HttpStatusCode.Unauthorized)
+            if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(response.ReasonPhrase);
             }
@@ -129,13 +129,13 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.MemberDashboard.Methods.GetDashboardData());
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
 
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -167,12 +167,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.AllMatches.Methods.GetAllMatches());
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -198,14 +198,14 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.AllMatches.Methods.GetAllLadderMatches(ladderId));
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
 
             }
 
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -236,12 +236,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.Challenges.Methods.GetAllMatches());
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -267,12 +267,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.Challenges.Methods.WithdrawChallenge(challengeId), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -288,12 +288,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.Challenges.Methods.AcceptChallenge(challengeId), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -309,12 +309,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.Challenges.Methods.DenyChallenge(challengeId), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -332,12 +332,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.Challenges.Methods.GetReportScore(ladderId, challengeId));
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModelV2<VmReportScore>>(responseRaw);
@@ -367,12 +367,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.Challenges.Methods.SubmitScorecard(challengeId, score, matchOutcome, winnerId), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -388,12 +388,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.Challenges.Methods.WithdrawChallengeFromOpp(challengeId), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -413,12 +413,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.CurrentLadder.Methods.GetCurrentLadders());
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -442,12 +442,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.CurrentLadder.Methods.GetIssueChallengeList(ladderId));
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -471,12 +471,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.CurrentLadder.Methods.GetProposeMatchModel(ladderId));
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 var apiResponse = JsonConvert.DeserializeObject<GenericApiModelV2<VmProposeMatch>>(responseRaw);
@@ -505,12 +505,12 @@ namespace DaltaFen.RestApi.RestService
 
             var resposne = await client.PostAsync(RestServiceConstants.Services.CurrentLadder.Methods.ProposeMatch(), content);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -526,12 +526,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.CurrentLadder.Methods.IssueChallengeWithOpp(ladderId, challengeTeamId, challengeTeamOpponentId, challengeEligibilityFlag), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -547,12 +547,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.CurrentLadder.Methods.GetLadderDetails(ladderId));
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModelV2<VmLadderDetails>>(responseRaw);
@@ -579,12 +579,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.CurrentLadder.Methods.PlayerRemoveFromLadder(ladderId, teamId), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -600,12 +600,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.CurrentLadder.Methods.TemporaryLeaveLadder(ladderId, teamId), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -626,14 +626,14 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.JoinLadder.Methods.GetLaddersToJoin());
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
 
             }
 
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModelV2<IList<VmLadderInfo>>>(responseRaw);
@@ -660,13 +660,13 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.JoinLadder.Methods.GetLadderRules(ladderId));
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
 
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModelV2<IList<string>>>(responseRaw);
@@ -694,12 +694,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.JoinLadder.Methods.JoinLadder(ladderId, partnerId), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModelV2<JoinLadderResponse>>(responseRaw);
@@ -719,12 +719,12 @@ namespace DaltaFen.RestApi.RestService
 
             var resposne = await client.PostAsync(RestServiceConstants.Services.JoinLadder.Methods.JoinLadderWithFee(), content);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModelV2<JoinLadderResponse>>(responseRaw);
@@ -743,13 +743,13 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.MatchProposals.Methods.GetMatchProposals());
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
 
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModelV2<IList<MatchProposalsDto>>>(responseRaw);
@@ -776,12 +776,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.MatchProposals.Methods.AcceptProposal(challengeId, teamId), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -797,13 +797,13 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.MatchProposals.Methods.GetAcceptMatchProposals(challengeId));
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
 
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModelV2<AcceptMatchProposalsDto>>(responseRaw);
@@ -830,12 +830,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.PostAsync(RestServiceConstants.Services.MatchProposals.Methods.AcceptMatchProposal(challengeId, spot), null);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -857,12 +857,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.MyProfile.Methods.GetMyProfile());
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -890,13 +890,13 @@ namespace DaltaFen.RestApi.RestService
 
             var resposne = await client.PostAsync(RestServiceConstants.Services.MyProfile.Methods.UpdateMyProfile(), content);
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
 
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -918,12 +918,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.Payment.Methods.GetAllPayments());
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModelV2<IList<TransactionDto>>>(responseRaw);
@@ -942,12 +942,12 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.Payment.Methods.GetReceiptUrlByChargeId(stripeChargeId));
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
             }
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModelV2<string>>(responseRaw);
@@ -974,14 +974,14 @@ namespace DaltaFen.RestApi.RestService
                 var client = GetHttpClient(userCredentials: true);
                 var resposne = await client.GetAsync(RestServiceConstants.Services.PublicMembers.Methods.GetMembersToPlayWith(orgId, costTypeId, filterValue, exceptUsers));
 
-                if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+                if (resposne.StatusCode == HttpStatusCode.Unauthorized)
                 {
                     throw new UnauthorizedRequestException(resposne.ReasonPhrase);
 
                 }
 
 
-                if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+                if (resposne.StatusCode == HttpStatusCode.OK)
                 {
                     var responseRaw = await resposne.Content.ReadAsStringAsync();
                     response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
@@ -1018,14 +1018,14 @@ namespace DaltaFen.RestApi.RestService
             var client = GetHttpClient(userCredentials: true);
             var resposne = await client.GetAsync(RestServiceConstants.Services.RecentMatches.Methods.GetPlayerRecentMatches());
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.Unauthorized)
+            if (resposne.StatusCode == HttpStatusCode.Unauthorized)
             {
                 throw new UnauthorizedRequestException(resposne.ReasonPhrase);
 
             }
 
 
-            if ((HttpStatusCode)resposne.StatusCode == HttpStatusCode.OK)
+            if (resposne.StatusCode == HttpStatusCode.OK)
             {
                 var responseRaw = await resposne.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<GenericApiModel>(responseRaw);
