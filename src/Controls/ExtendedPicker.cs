@@ -76,14 +76,12 @@ namespace DaltaFen.Controls
             SelectedItem = SelectedIndex != -1 ? ItemsSource[SelectedIndex] : null;
         }
 
-        private static void OnSelectedItemChanged(BindableObject bindable, object _oldValue, object _newValue)
+        private static void OnSelectedItemChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var oldValue = (SelectListItem)_oldValue;
-            var newValue = (SelectListItem)_newValue;
             var extendedPicker = (ExtendedPicker)bindable;
 
             // Goes through the CLR setter so that SelectedIndex follows a value set by a binding.
-            extendedPicker.SelectedItem = newValue;
+            extendedPicker.SelectedItem = (SelectListItem)newValue;
 
             if (extendedPicker.ItemsSource == null || extendedPicker.SelectedItem == null)
             {

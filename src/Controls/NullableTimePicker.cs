@@ -73,8 +73,7 @@ namespace DaltaFen.Controls
         {
             get
             {
-                var ret = (TimeSpan?)GetValue(NullableTimeProperty);
-                return ret;
+                return (TimeSpan?)GetValue(NullableTimeProperty);
             }
             // A binding writes through SetValue and bypasses this setter, so the refresh in
             // OnPropertyChanged is needed as well.

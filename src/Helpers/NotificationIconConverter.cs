@@ -70,10 +70,10 @@ namespace DaltaFen.Helpers
             // Looks the key up in the application resources. If the resources are null or the key
             // is missing, Color.Default is returned.
             if (Application.Current.Resources != null &&
-                Application.Current.Resources.TryGetValue(colorPropName, out var value1))
+                Application.Current.Resources.TryGetValue(colorPropName, out var color))
             {
                 // Returns the stored object as it is, without converting it to Color.
-                return value1;
+                return color;
             }
 
             return Color.Default;

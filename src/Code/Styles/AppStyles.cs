@@ -14,7 +14,7 @@ namespace DaltaFen.Code.Styles
 
             // Applies only to FontAwesomeLabel, which supplies the asterisk glyph; on a plain
             // Label the icon text would not render as the glyph.
-            var requiredLabelStyle = new Style(typeof(FontAwesomeLabel))
+            RequiredLabelStyle = new Style(typeof(FontAwesomeLabel))
             {
                 Setters =
                 {
@@ -42,8 +42,6 @@ namespace DaltaFen.Code.Styles
                     },
                 }
             };
-
-            RequiredLabelStyle = requiredLabelStyle;
 
         }
     }

@@ -15,11 +15,7 @@ namespace DaltaFen.Views.Common.PopUps
            returnType: typeof(bool),
            declaringType: typeof(DisplayAlertView),
            defaultValue: default(bool),
-           defaultBindingMode: BindingMode.TwoWay,
-           propertyChanged: (bindable, value, newValue) =>
-           {
-               var boolNewValue = (bool) newValue;
-           });
+           defaultBindingMode: BindingMode.TwoWay);
 
         public System.EventHandler YesButtonEventHandler { get; set; }
         public string TextInputResult { get; set; }

@@ -16,12 +16,7 @@ namespace DaltaFen.Views.Common.PopUps
                 typeof(bool),
                 typeof(DisplayAlertView),
                 false,
-                BindingMode.OneWay,
-                propertyChanged: (bindable, value, newValue) =>
-                {
-                    var check = (bool)newValue;
-                }
-           );
+                BindingMode.OneWay);
 
         public string TextInputResult { get; set; }
 
@@ -42,9 +37,8 @@ namespace DaltaFen.Views.Common.PopUps
                 // is on top.
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var message = ex.Message;
             }
 
             // Returns true even when PopAsync threw, since the exception is caught above.

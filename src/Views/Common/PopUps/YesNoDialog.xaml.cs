@@ -47,10 +47,7 @@ namespace DaltaFen.Views.Common.PopUps
             }
         }
 
-        public static readonly BindableProperty IsValidationLabelVisibleProperty = BindableProperty.Create("IsValidationLabelVisible", typeof(bool), typeof(YesNoDialog), false,BindingMode.OneWay, null, (bindable, value, newValue) =>
-        {
-            var boolValue = (bool)newValue;
-        });
+        public static readonly BindableProperty IsValidationLabelVisibleProperty = BindableProperty.Create("IsValidationLabelVisible", typeof(bool), typeof(YesNoDialog), false,BindingMode.OneWay);
         public bool IsValidationLabelVisible
         {
             get { return (bool)GetValue(YesNoDialog.IsValidationLabelVisibleProperty); }
