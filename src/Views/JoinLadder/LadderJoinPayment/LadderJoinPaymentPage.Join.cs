@@ -35,17 +35,17 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
 
                 ViewModel.IsBusy = true;
 
-                var temp = ViewModel.Data;
+                var ladder = ViewModel.Data;
 
                 // A partner is only required for multi-team leagues.
-                if (temp.IsMultiTeamLeague && temp.PartnerId == null)
+                if (ladder.IsMultiTeamLeague && ladder.PartnerId == null)
                 {
                     await DisplayAlert("Validation Error", "Partner is required", "Retry");
                     ViewModel.IsBusy = false;
                     return;
                 }
 
-                if (temp.PaymentProfileId == null)
+                if (ladder.PaymentProfileId == null)
                 {
                     await DisplayAlert("Validation Error", "Payment type is required", "Retry");
                     ViewModel.IsBusy = false;
@@ -59,15 +59,15 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 string cardToken = null;
                 // A profile id of -1 means a new card is being entered. Only then are the card
                 // fields checked and a token made.
-                if (temp.PaymentProfileId == -1)
+                if (ladder.PaymentProfileId == -1)
                 {
-                    if (temp.PlayerPaymentProfile.FirstName.IsEmptyString())
+                    if (ladder.PlayerPaymentProfile.FirstName.IsEmptyString())
                     {
                         await DisplayAlert("Validation Error", "First Name is required", "Retry");
                         ViewModel.IsBusy = false;
                         return;
                     }
-                    else if (temp.PlayerPaymentProfile.LastName.IsEmptyString())
+                    else if (ladder.PlayerPaymentProfile.LastName.IsEmptyString())
                     {
                         await DisplayAlert("Validation Error", "Last Name is required", "Retry");
                         ViewModel.IsBusy = false;
@@ -120,7 +120,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                     // The part after the slash gets a "20" prefix, so "MM/YY" gives Month "MM" and
                     // Year "20YY".
                     ViewModel.CreditCard.Year = "20" + expDate[1];
-                    ViewModel.CreditCard.HolderName = "" + temp.PlayerPaymentProfile.FirstName + " " + temp.PlayerPaymentProfile.LastName;
+                    ViewModel.CreditCard.HolderName = "" + ladder.PlayerPaymentProfile.FirstName + " " + ladder.PlayerPaymentProfile.LastName;
 
                     if (!vm.CreditCard.VerifyCreditCardInfo())
                     {
@@ -143,7 +143,7 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                         return;
                     }
 
-                    if (temp.PlayerPaymentProfile.Email.IsEmptyString())
+                    if (ladder.PlayerPaymentProfile.Email.IsEmptyString())
                     {
                         await DisplayAlert("Validation Error", "Email is required", "Retry");
                         ViewModel.IsBusy = false;
@@ -159,21 +159,21 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
                 loadingPopUp = await DisplayLoading("Joining Ladder", "Please wait while changes are being saved", "Ok");
 
 
-                var ent = new JoinLadderWithFeeFilter
+                var postModel = new JoinLadderWithFeeFilter
                 {
-                    LadderId = temp.Id,
-                    PartnerId = temp.PartnerId,
-                    PaymentProfileId = temp.PaymentProfileId < 1 ? null : temp.PaymentProfileId,
-                    FirstName = temp.PlayerPaymentProfile.FirstName,
-                    LastName = temp.PlayerPaymentProfile.LastName,
-                    Email = temp.PlayerPaymentProfile.Email,
+                    LadderId = ladder.Id,
+                    PartnerId = ladder.PartnerId,
+                    PaymentProfileId = ladder.PaymentProfileId < 1 ? null : ladder.PaymentProfileId,
+                    FirstName = ladder.PlayerPaymentProfile.FirstName,
+                    LastName = ladder.PlayerPaymentProfile.LastName,
+                    Email = ladder.PlayerPaymentProfile.Email,
                     CardToken = cardToken,
                     SaveForFuture = ViewModel.Data.SaveForFuture
 
                 };
 
 
-                var data = await ViewModel.JoinLadderWithFee(ent);
+                var data = await ViewModel.JoinLadderWithFee(postModel);
 
 
                 if (loadingPopUp != null)
@@ -198,10 +198,10 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
 
                 var target = new LadderDetailsPage
                 {
-                    Title = "" + temp.Name + " Details",
+                    Title = "" + ladder.Name + " Details",
                     BindingContext = new LadderDetailsViewModel
                     {
-                        LadderId = temp.Id,
+                        LadderId = ladder.Id,
                         Navigation = Navigation
                     }
                 };
@@ -212,16 +212,16 @@ namespace DaltaFen.Views.JoinLadder.LadderJoinPayment
 
 
 
-                var page = Navigation.NavigationStack.FirstOrDefault(v => v.GetType() == typeof(JoinLadderPage));
-                if (page != null)
+                var joinLadderPage = Navigation.NavigationStack.FirstOrDefault(v => v.GetType() == typeof(JoinLadderPage));
+                if (joinLadderPage != null)
                 {
-                    Navigation.RemovePage(page);
+                    Navigation.RemovePage(joinLadderPage);
                 }
 
-                var page2 = Navigation.NavigationStack.FirstOrDefault(v => v.GetType() == typeof(LadderJoinPaymentPage));
-                if (page2 != null)
+                var paymentPage = Navigation.NavigationStack.FirstOrDefault(v => v.GetType() == typeof(LadderJoinPaymentPage));
+                if (paymentPage != null)
                 {
-                    Navigation.RemovePage(page2);
+                    Navigation.RemovePage(paymentPage);
                 }
 
 
