@@ -1,5 +1,6 @@
 using System;
 using DaltaFen.Views.Common.PopUps;
+using DaltaFen.Views.MatchProposals.ViewModels;
 using Xamarin.Forms;
 
 namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
@@ -50,7 +51,7 @@ namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
                         // Slot index 0 is the partner spot. OppNameTapped sends 1 and
                         // OppPartnerNameTapped sends 2, each matching the ACCEPT SPOT button under
                         // its heading in the layout.
-                        genericApiModel = await vm.AcceptMatchProposal(vm.Data.ChallengeId, 0);
+                        genericApiModel = await vm.AcceptMatchProposal(vm.Data.ChallengeId, (int)DoubleTeamSpots.Partner);
                         // The loading view is closed before any result alert so it does not cover
                         // the alert.
                         if (displayLoadingView != null)
@@ -107,7 +108,7 @@ namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
                         ViewModel.IsBusy = true;
                         displayLoadingView = await DisplayLoading("Accepting Match Proposal", "Please wait while changes are being saved", "Ok");
                         DaltaFen.Models.ApiModels.Base.GenericApiModel genericApiModel = new DaltaFen.Models.ApiModels.Base.GenericApiModel();
-                        genericApiModel = await vm.AcceptMatchProposal(vm.Data.ChallengeId, 1);
+                        genericApiModel = await vm.AcceptMatchProposal(vm.Data.ChallengeId, (int)DoubleTeamSpots.Opp);
                         if (displayLoadingView != null)
                         {
                             await displayLoadingView.InvokeClose();
@@ -155,7 +156,7 @@ namespace DaltaFen.Views.MatchProposals.AcceptMatchProposals
                         ViewModel.IsBusy = true;
                         displayLoadingView = await DisplayLoading("Accepting Match Proposal", "Please wait while changes are being saved", "Ok");
                         DaltaFen.Models.ApiModels.Base.GenericApiModel genericApiModel = new DaltaFen.Models.ApiModels.Base.GenericApiModel();
-                        genericApiModel = await vm.AcceptMatchProposal(vm.Data.ChallengeId, 2);
+                        genericApiModel = await vm.AcceptMatchProposal(vm.Data.ChallengeId, (int)DoubleTeamSpots.OppPartner);
                         if (displayLoadingView != null)
                         {
                             await displayLoadingView.InvokeClose();
