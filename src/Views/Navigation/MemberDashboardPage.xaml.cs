@@ -52,9 +52,8 @@ namespace DaltaFen.Views.Navigation
                 // swallowed.
                 base.OnAppearing();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var msg = ex.Message;
             }
 		}
 
@@ -221,9 +220,8 @@ namespace DaltaFen.Views.Navigation
                 // back.
                 list.SelectedItem = null;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var msg = ex.Message;
             }
             finally
             {

@@ -82,7 +82,7 @@ namespace DaltaFen.Views.Navigation
 
                                                     SampleData.DashboardImagesList[3],
                                                     MemberNavPageTypeEnum.Dashboard,
-                                                    "\uE315", false, false, false, null),
+                                                    GrialShapesFont.ArrowRight, false, false, false, null),
                 };
 
                 // Menu selections come back through LaunchSampleInDetail, which swaps the detail
@@ -115,9 +115,8 @@ namespace DaltaFen.Views.Navigation
                                                 });
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var t = e.Message;
             }
         }
 
