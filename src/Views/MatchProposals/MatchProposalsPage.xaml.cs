@@ -38,7 +38,7 @@ namespace DaltaFen.Views.MatchProposals
 
 		private async void AcceptBtn_OnClicked(object sender, System.EventArgs e)
 		{
-			DisplayLoadingView page = null;
+			DisplayLoadingView loadingView = null;
 
 			try
 			{
@@ -78,15 +78,15 @@ namespace DaltaFen.Views.MatchProposals
 					{
 						ViewModel.IsBusy = true;
 
-						page = await DisplayLoading("Accepting Proposal", "Please wait while changes are being saved", "Ok");
+						loadingView = await DisplayLoading("Accepting Proposal", "Please wait while changes are being saved", "Ok");
 
 						var modelUpdateModel = new Models.ApiModels.Base.GenericApiModel();
 
 						modelUpdateModel = await vm.AcceptProposal(matchProposalsDto.ChallengeId, matchProposalsDto.TeamId);
 
 						// Closes the loading popup before any result alert is shown.
-						if (page != null)
-							await page.InvokeClose();
+						if (loadingView != null)
+							await loadingView.InvokeClose();
 
 						// A null result is reported the same way as an exception.
 						if (modelUpdateModel == null)
@@ -111,9 +111,9 @@ namespace DaltaFen.Views.MatchProposals
 			}
 			catch (Exception ex)
 			{
-				// page is still null if the failure happened before the loading popup opened.
-				if (page != null)
-					await page.InvokeClose();
+				// loadingView is still null if the failure happened before the loading popup opened.
+				if (loadingView != null)
+					await loadingView.InvokeClose();
 
 				ViewModel.IsBusy = false;
 				await DisplayAlert("Validation Error", "Unexpected Error, please try again", "Re-try");
