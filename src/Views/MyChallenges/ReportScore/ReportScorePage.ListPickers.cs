@@ -200,12 +200,12 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                     Title = "Loser Score"
                 };
 
-                var loserWinner = vm.Sets[i].LoserScore;
+                var loserScore = vm.Sets[i].LoserScore;
 
                 // The set's current loser score is matched by Id, so an unset or unknown score
                 // opens the list unmarked.
                 var item = vm.ScoreList.FirstOrDefault(c =>
-                    c.Id == loserWinner);
+                    c.Id == loserScore);
 
                 if (item != null)
                 {

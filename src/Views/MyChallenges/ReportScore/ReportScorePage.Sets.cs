@@ -19,7 +19,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                 int? setsToAdd = vm.SetsToAdd;
 
                 #region Component Styles
-                var redColored = Color.FromHex("#666666");
+                var headingColored = Color.FromHex("#666666");
                 var blueColored = Color.FromHex("#329ECC");
                 var grayColored = Color.FromHex("#666666");
                 int fontSizeHeading = 16;
@@ -37,8 +37,8 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
 
                 // The whole grid is rebuilt on every call, including after each score tap.
                 // Clearing first stops a second grid from stacking under the old one.
-                var _container = _page.SetsContainer;
-                _container.Children.Clear();
+                var container = _page.SetsContainer;
+                container.Children.Clear();
 
 
                 Grid grid = new Grid
@@ -98,7 +98,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                         VerticalOptions = LayoutOptions.CenterAndExpand,
                         HorizontalOptions = LayoutOptions.CenterAndExpand,
                         FontSize = fontSizeHeading,
-                        TextColor = redColored,
+                        TextColor = headingColored,
                         FontAttributes = FontAttributes.Bold
                     };
                     grid.Children.Add(tboToggle, 0, 0);
@@ -111,7 +111,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     FontSize = fontSizeHeading,
-                    TextColor = redColored,
+                    TextColor = headingColored,
                     FontAttributes = FontAttributes.Bold
                 };
                 grid.Children.Add(setNumber, 1, 0);
@@ -123,7 +123,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     FontSize = fontSizeHeading,
-                    TextColor = redColored,
+                    TextColor = headingColored,
                     FontAttributes = FontAttributes.Bold
                 };
                 grid.Children.Add(winner, 2, 0);
@@ -135,7 +135,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     FontSize = fontSizeHeading,
-                    TextColor = redColored,
+                    TextColor = headingColored,
                     FontAttributes = FontAttributes.Bold
                 };
                 grid.Children.Add(loser, 4, 0);
@@ -147,7 +147,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     FontSize = fontSizeHeading,
-                    TextColor = redColored,
+                    TextColor = headingColored,
                     FontAttributes = FontAttributes.Bold
                 };
                 grid.Children.Add(tieBreak, 5, 0);
@@ -206,7 +206,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                             VerticalOptions = LayoutOptions.CenterAndExpand,
                             HorizontalOptions = LayoutOptions.CenterAndExpand,
                             FontSize = fontSizeHeading,
-                            TextColor = redColored
+                            TextColor = headingColored
                         };
                         grid.Children.Add(setNumber1, 1, i + 1);
 
@@ -260,7 +260,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                             VerticalOptions = LayoutOptions.CenterAndExpand,
                             HorizontalOptions = LayoutOptions.CenterAndExpand,
                             FontSize = fontSizeHeading,
-                            TextColor = redColored
+                            TextColor = headingColored
                         };
                         grid.Children.Add(separator, 3, i + 1);
 
@@ -360,7 +360,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                             VerticalOptions = LayoutOptions.CenterAndExpand,
                             HorizontalOptions = LayoutOptions.CenterAndExpand,
                             FontSize = fontSizeHeading,
-                            TextColor = redColored
+                            TextColor = headingColored
                         };
                         grid.Children.Add(separator, 6, i + 1);
 
@@ -405,7 +405,7 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                 }
 
 
-                _container.Children.Add(grid);
+                container.Children.Add(grid);
                 // IsDataLoaded is set only after the grid is added. If any step above throws, the
                 // exception is swallowed, the container may be left empty and the flag keeps its
                 // old value.
@@ -428,9 +428,8 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                 vm.Sets[row].SetTieBreakerOnly = !vm.Sets[row].SetTieBreakerOnly;
                 DisplaySets();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var mes = ex.Message;
             }
         }
 

@@ -201,14 +201,14 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                     Title = vm.Data.LadderName
                 };
 
-                var issueChalengeViewModel = new IssueChallengeViewModel
+                var issueChallengeViewModel = new IssueChallengeViewModel
                 {
                     Title = issueChallengePage.Title,
                     Navigation = this.Navigation,
                     LadderId = vm.LadderId
                 };
 
-                issueChallengePage.BindingContext = issueChalengeViewModel;
+                issueChallengePage.BindingContext = issueChallengeViewModel;
 
                 // The ladder page is pushed first, so the report page is no longer on top when it
                 // is removed. Back then skips both it and My Challenges.

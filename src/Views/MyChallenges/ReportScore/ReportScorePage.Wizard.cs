@@ -107,10 +107,10 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
                 // still shown when the page is visited again.
                 if (ViewModel.WinnerId.HasValue)
                 {
-                    var lala = ReportScorePage.vm.CustomList.FirstOrDefault(c => c.Id == ViewModel.WinnerId.Value);
-                    if(lala != null)
+                    var winner = ReportScorePage.vm.CustomList.FirstOrDefault(c => c.Id == ViewModel.WinnerId.Value);
+                    if(winner != null)
                     {
-                        lala.IsSelected = true;
+                        winner.IsSelected = true;
                     }
                     
                 }
@@ -261,8 +261,8 @@ namespace DaltaFen.Views.MyChallenges.ReportScore
 
                 var customSelectListItemPage = new CustomSelectListItemPage() { Title = "Loser Score" };
 
-                var loserWinner = vm.Sets[i].LoserScore;
-                var loserItem = vm.ScoreList.FirstOrDefault(c => c.Id == loserWinner);
+                var loserScore = vm.Sets[i].LoserScore;
+                var loserItem = vm.ScoreList.FirstOrDefault(c => c.Id == loserScore);
                 if (loserItem != null)
                 {
                     loserItem.IsSelected = true;
