@@ -103,10 +103,10 @@ namespace DaltaFen.Views.MyCurrentLadder.ProposeMatch
                 // marks the current choice on that page.
                 if (vm.LocationId.HasValue)
                 {
-                    var partner = vm.Data.CustomList.Where(c => c.Id == vm.LocationId.Value).FirstOrDefault();
-                    if (partner != null)
+                    var location = vm.Data.CustomList.Where(c => c.Id == vm.LocationId.Value).FirstOrDefault();
+                    if (location != null)
                     {
-                        partner.IsSelected = true;
+                        location.IsSelected = true;
                     }
                 }
                 var model = new CustomSelectListItemViewModel()
@@ -260,10 +260,10 @@ namespace DaltaFen.Views.MyCurrentLadder.ProposeMatch
                 var page = new CustomSelectListItemPage { Title = "Opponent #1" };
                 if (vm.OpponentId.HasValue)
                 {
-                    var partner = vm.PlayerCustomList.FirstOrDefault(c => c.Id == vm.OpponentId.Value);
-                    if (partner != null)
+                    var opponent = vm.PlayerCustomList.FirstOrDefault(c => c.Id == vm.OpponentId.Value);
+                    if (opponent != null)
                     {
-                        partner.IsSelected = true;
+                        opponent.IsSelected = true;
                     }
                 }
                 var filteredItems = vm.PlayerCustomList.Where(c => (c.Id != vm.PartnerId && c.Id != vm.OppPartnerId)).ToList();
@@ -289,10 +289,10 @@ namespace DaltaFen.Views.MyCurrentLadder.ProposeMatch
                 var page = new CustomSelectListItemPage { Title = "Opponent #2" };
                 if (vm.OppPartnerId.HasValue)
                 {
-                    var partner = vm.PlayerCustomList.FirstOrDefault(c => c.Id == vm.OppPartnerId.Value);
-                    if (partner != null)
+                    var oppPartner = vm.PlayerCustomList.FirstOrDefault(c => c.Id == vm.OppPartnerId.Value);
+                    if (oppPartner != null)
                     {
-                        partner.IsSelected = true;
+                        oppPartner.IsSelected = true;
                     }
                 }
                 var filteredItems = vm.PlayerCustomList.Where(c => (c.Id != vm.PartnerId && c.Id != vm.OpponentId)).ToList();
