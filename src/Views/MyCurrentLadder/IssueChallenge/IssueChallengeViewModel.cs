@@ -43,11 +43,11 @@ namespace DaltaFen.Views.MyCurrentLadder.IssueChallenge
             set { _CurrentChallengeCount = value; OnPropertyChanged("CurrentChallengeCount"); }
         }
 
-        public string _AdditionalMessaget;
+        public string _AdditionalMessage;
         public string AdditionalMessage
         {
-            get { return _AdditionalMessaget; }
-            set { _AdditionalMessaget = value; OnPropertyChanged("AdditionalMessage"); }
+            get { return _AdditionalMessage; }
+            set { _AdditionalMessage = value; OnPropertyChanged("AdditionalMessage"); }
         }
 
         public Color _BackgroundColor;
