@@ -265,7 +265,7 @@ namespace DaltaFen.Views.MyCurrentLadder.LadderDetails
                 await Navigation.PopAsync();
 
             }
-            catch (Exception exceptioni)
+            catch (Exception)
             {
                 //close popup:
                 if (_loadingPopUp != null)
@@ -354,7 +354,7 @@ namespace DaltaFen.Views.MyCurrentLadder.LadderDetails
 
 
             }
-            catch (Exception exceptioni)
+            catch (Exception)
             {
                 //close popup:
                 if (_loadingPopUp != null)
@@ -402,7 +402,7 @@ namespace DaltaFen.Views.MyCurrentLadder.LadderDetails
                 await Navigation.PushAsync(_view);
 
             }
-            catch (Exception exceptioni)
+            catch (Exception)
             {
 
             }
