@@ -28,15 +28,15 @@ namespace DaltaFen.Views.MyProfile
         {
             // Clearing first keeps exactly one SAVE item if this is called again.
             ToolbarItems.Clear();
-            var btnAdd = new ToolbarItem
+            var saveItem = new ToolbarItem
             {
                 Text = "SAVE"
             };
-            btnAdd.Clicked += (o, ea) =>
+            saveItem.Clicked += (o, ea) =>
             {
                 SaveMyProfileBtn_OnClicked(o, ea);
             };
-            ToolbarItems.Add(btnAdd);
+            ToolbarItems.Add(saveItem);
         }
         protected override async void OnAppearing()
         {
